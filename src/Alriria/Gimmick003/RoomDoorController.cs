@@ -1,0 +1,11 @@
+using UnityEngine;
+using DG.Tweening;
+using Cymemex;
+
+namespace Alriria.Gimmick003 {
+  /// <summary>
+  /// 部屋のドア
+  /// </summary>
+  public class RoomDoorController : BaseGimmickController {
+  }
+}

@@ -1,0 +1,11 @@
+namespace Alriria
+{
+    /// <summary>
+    /// "bg_shraiishi-end"
+    /// のギミックを制御
+    /// </summary>
+	public class ShiraishiEndingGimmickController : BaseGimmickController
+	{
+		
+	}
+}

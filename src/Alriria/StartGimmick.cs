@@ -1,0 +1,12 @@
+namespace Alriria
+{
+    /// <summary>
+    /// Takes no parameters.
+    /// </summary>
+    public class StartGimmick : BaseCommand
+    {
+        public override void Convert(BaseCommand command)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Alriria
+{
+    /// <summary>
+    /// Uses BaseGimmickController with no changes.
+    /// </summary>
+    public class TutorialGimmickController : BaseGimmickController
+    {
+    }
+}
