@@ -7,8 +7,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using static GameData;
-using static SearchPointController;
+using static Alriria.GameData;
+using static Alriria.SearchPointController;
 
 namespace Alriria
 {

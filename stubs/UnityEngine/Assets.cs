@@ -1,0 +1,120 @@
+// Stand-in for Unity's asset types and AssetBundle: a bundle is the folder
+// StreamingAssets/<platform>/<bundle name>; an asset is <asset name>.json in it. A ScriptableObject
+// asset is read with JsonUtility into the type its "m_Script" names (or the type asked for);
+// textures, sprites, prefabs and audio clips are blank placeholders (a clip takes its "length").
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public int width { get; protected set; }
+        public int height { get; protected set; }
+        public FilterMode filterMode { get; set; }
+    }
+    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureFormat { RGBA32 = 4, RGB24 = 3, ARGB32 = 5 }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+        public void Apply() { }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? string.Empty };
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get; }
+        public TextAsset(string text) { this.text = text; }
+    }
+
+    public sealed class AssetBundleCreateRequest : AsyncOperation
+    {
+        public AssetBundle assetBundle { get; internal set; }
+    }
+
+    public sealed class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+    }
+
+    public sealed class AssetBundle : Object
+    {
+        string folder;
+
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!Directory.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
+            return new AssetBundle { folder = path, name = Path.GetFileName(path) };
+        }
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
+        {
+            var req = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
+            req.Complete();
+            return req;
+        }
+
+        public string[] GetAllAssetNames()
+        {
+            return Directory.GetFiles(folder, "*.json").Select(f => Path.GetFileNameWithoutExtension(f).ToLowerInvariant()).ToArray();
+        }
+        public bool Contains(string assetName) { return FindFile(assetName) != null; }
+        public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
+        public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(Object)); }
+        public AssetBundleRequest LoadAssetAsync(string assetName, Type type)
+        {
+            var req = new AssetBundleRequest { asset = LoadAsset(assetName, type) };
+            req.Complete();
+            return req;
+        }
+        public AssetBundleRequest LoadAssetAsync<T>(string assetName) { return LoadAssetAsync(assetName, typeof(T)); }
+        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
+
+        string FindFile(string assetName)
+        {
+            var stem = Path.GetFileNameWithoutExtension(assetName);
+            return Directory.GetFiles(folder, "*.json").FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), stem, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public Object LoadAsset(string assetName, Type type)
+        {
+            var file = FindFile(assetName);
+            if (file == null) return null;
+            var json = File.ReadAllText(file);
+            var stem = Path.GetFileNameWithoutExtension(file);
+            using var doc = JsonDocument.Parse(json);
+            var root = doc.RootElement;
+            float Number(string key, float fallback) { return root.TryGetProperty(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : fallback; }
+
+            if (root.TryGetProperty("m_Script", out var script))
+                type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(script.GetString())).FirstOrDefault(t => t != null) ?? type;
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(ScriptableObject))
+            {
+                var so = ScriptableObject.CreateInstance(type);
+                JsonUtility.FromJsonOverwrite(json, so);
+                so.name = stem;
+                return so;
+            }
+            if (type == typeof(AudioClip)) return new AudioClip { name = stem, length = Number("length", 1f) };
+            var tex = new Texture2D((int)Number("width", 2), (int)Number("height", 2)) { name = stem };
+            if (type == typeof(Sprite)) return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            if (type == typeof(GameObject)) return Host.Prefab(stem);
+            if (type == typeof(TextAsset)) return new TextAsset(json) { name = stem };
+            return tex;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+// Stand-in for Unity's Input System: the gamepad. Gamepad.current is always there (an Xbox pad on
+// Windows, layout "XInputControllerWindows"; InputDevice.SetLayout changes it). The host presses a
+// button with Gamepad.current.buttonSouth.Press() and moves a stick with
+// Gamepad.current.leftStick.Set(new Vector2(0, 1)). Control names follow the binding paths:
+// "buttonSouth" (also "a", "cross"), "buttonEast", "buttonWest", "buttonNorth", "start", "select",
+// "leftShoulder", "rightShoulder", "leftTrigger", "rightTrigger", "leftStickPress",
+// "rightStickPress", "dpad" (with "dpad/up" ...), "leftStick", "rightStick".
+namespace UnityEngine.InputSystem
+{
+    public class Gamepad : InputDevice
+    {
+        static Gamepad s_Current;
+
+        /// <summary>The gamepad; always present.</summary>
+        public static Gamepad current
+        {
+            get { return s_Current ?? (s_Current = new Gamepad()); }
+        }
+
+        Gamepad() : base("XInputControllerWindows", "XInputControllerWindows")
+        {
+            buttonSouth = AddControl(new ButtonControl(this, "buttonSouth"), "a", "cross");
+            buttonEast = AddControl(new ButtonControl(this, "buttonEast"), "b", "circle");
+            buttonWest = AddControl(new ButtonControl(this, "buttonWest"), "x", "square");
+            buttonNorth = AddControl(new ButtonControl(this, "buttonNorth"), "y", "triangle");
+            startButton = AddControl(new ButtonControl(this, "start"));
+            selectButton = AddControl(new ButtonControl(this, "select"));
+            leftShoulder = AddControl(new ButtonControl(this, "leftShoulder"));
+            rightShoulder = AddControl(new ButtonControl(this, "rightShoulder"));
+            leftTrigger = AddControl(new ButtonControl(this, "leftTrigger"));
+            rightTrigger = AddControl(new ButtonControl(this, "rightTrigger"));
+            leftStickButton = AddControl(new ButtonControl(this, "leftStickPress"));
+            rightStickButton = AddControl(new ButtonControl(this, "rightStickPress"));
+            dpad = AddControl(new DpadControl(this, "dpad"));
+            leftStick = AddControl(new StickControl(this, "leftStick"));
+            rightStick = AddControl(new StickControl(this, "rightStick"));
+        }
+
+        public ButtonControl buttonSouth { get; }
+        public ButtonControl buttonEast { get; }
+        public ButtonControl buttonWest { get; }
+        public ButtonControl buttonNorth { get; }
+        public ButtonControl aButton { get { return buttonSouth; } }
+        public ButtonControl bButton { get { return buttonEast; } }
+        public ButtonControl xButton { get { return buttonWest; } }
+        public ButtonControl yButton { get { return buttonNorth; } }
+        public ButtonControl startButton { get; }
+        public ButtonControl selectButton { get; }
+        public ButtonControl leftShoulder { get; }
+        public ButtonControl rightShoulder { get; }
+        public ButtonControl leftTrigger { get; }
+        public ButtonControl rightTrigger { get; }
+        public ButtonControl leftStickButton { get; }
+        public ButtonControl rightStickButton { get; }
+        public DpadControl dpad { get; }
+        public StickControl leftStick { get; }
+        public StickControl rightStick { get; }
+    }
+}
