@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.InputSystem;
-using Cymemex.Framework.InputSystemControls;
+using static Cymemex.Framework.InputSystemControls;
 using Alriria;
 
 public class DebugManager : MonoBehaviour, IStandardActions
