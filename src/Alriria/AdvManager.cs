@@ -14,7 +14,7 @@ using DG.Tweening;
 using Cymemex.Framework;
 using static Cymemex.Framework.InputSystemControls;
 
-using static Alriria.AppDefine;
+using static AppDefine;
 using static Alriria.GameDefine;
 using static Alriria.Helper;
 using static Alriria.AdvDefine;
@@ -522,7 +522,7 @@ namespace Alriria {
 		}
 
 		public void ShowBg(ShowBg command) {
-			if(command.Target == GameDefine.IMAGE_TARGET.ADV) {
+			if(command.Target == GameDefine.IMAGE_TARGET.MAIN) {
 				this.advBackgroundCtrl.ShowBackGround(command.BgId, command.TransitionId, this.isSkipping ? 0f : command.Duration, () => {
 					this.isRequestNextScenarioPlay = true;
 				});
@@ -534,7 +534,7 @@ namespace Alriria {
 		}
 
 		public void HideBg(HideBg command) {
-			if(command.Target == GameDefine.IMAGE_TARGET.ADV) {
+			if(command.Target == GameDefine.IMAGE_TARGET.MAIN) {
 				this.advBackgroundCtrl.HideBackGround(command.TransitionId, this.isSkipping ? 0f : command.Duration, () => {
 					this.isRequestNextScenarioPlay = true;
 				});
@@ -550,7 +550,7 @@ namespace Alriria {
 		}
 
 		public void ShowChara(ShowChara command) {
-			if(command.Target == GameDefine.IMAGE_TARGET.ADV) {
+			if(command.Target == GameDefine.IMAGE_TARGET.MAIN) {
 				this.advPortraitCtrl.Show(command.Actor, command.Offset, this.isSkipping ? 0f : command.Duration);
 			} else if(command.Target == GameDefine.IMAGE_TARGET.TELEPHONE) {
 				this.telephoneScreenCtrl.ShowChara(command.Actor, command.Offset, this.isSkipping ? 0f : command.Duration);
@@ -558,7 +558,7 @@ namespace Alriria {
 		}
 
 		public void HideChara(HideChara command) {
-			if(command.Target == GameDefine.IMAGE_TARGET.ADV) {
+			if(command.Target == GameDefine.IMAGE_TARGET.MAIN) {
 				this.advPortraitCtrl.Hide(command.Actor, this.isSkipping ? 0f : command.Duration);
 			} else if(command.Target == GameDefine.IMAGE_TARGET.TELEPHONE) {
 				this.telephoneScreenCtrl.HideChara(command.Actor, this.isSkipping ? 0f : command.Duration);
@@ -566,7 +566,7 @@ namespace Alriria {
 		}
 
 		public void FacialChara(FacialChara command) {
-			if(command.Target == GameDefine.IMAGE_TARGET.ADV) {
+			if(command.Target == GameDefine.IMAGE_TARGET.MAIN) {
 				this.advPortraitCtrl.ChangeFacial(command.Actor, command.FaceLabel, command.ShoeType, command.IsTear, command.IsSweat);
 			} else if(command.Target == GameDefine.IMAGE_TARGET.TELEPHONE) {
 				this.telephoneScreenCtrl.ChangeFacial(command.Actor, command.FaceLabel, command.ShoeType, command.IsTear, command.IsSweat);
@@ -574,7 +574,7 @@ namespace Alriria {
 		}
 
 		public void MoveChara(MoveChara command) {
-			if(command.Target == GameDefine.IMAGE_TARGET.ADV) {
+			if(command.Target == GameDefine.IMAGE_TARGET.MAIN) {
 				this.advPortraitCtrl.Move(command.Actor, command.Offset, this.isSkipping ? 0f : command.Duration);
 			} else if(command.Target == GameDefine.IMAGE_TARGET.TELEPHONE) {
 				this.telephoneScreenCtrl.MoveChara(command.Actor, command.Offset, this.isSkipping ? 0f : command.Duration);
@@ -582,7 +582,7 @@ namespace Alriria {
 		}
 
 		public void ScaleChara(ScaleChara command) {
-			if(command.Target == GameDefine.IMAGE_TARGET.ADV) {
+			if(command.Target == GameDefine.IMAGE_TARGET.MAIN) {
 				this.advPortraitCtrl.Scale(command.Actor, command.ScaleRate, this.isSkipping ? 0f : command.Duration);
 			} else if(command.Target == GameDefine.IMAGE_TARGET.TELEPHONE) {
 				this.telephoneScreenCtrl.ScaleChara(command.Actor, command.ScaleRate, this.isSkipping ? 0f : command.Duration);
@@ -590,7 +590,7 @@ namespace Alriria {
 		}
 
 		public void ActionChara(ActionChara command) {
-			if(command.Target == GameDefine.IMAGE_TARGET.ADV) {
+			if(command.Target == GameDefine.IMAGE_TARGET.MAIN) {
 				this.advPortraitCtrl.Action(command.Actor, command.ActionName);
 			} else if(command.Target == GameDefine.IMAGE_TARGET.TELEPHONE) {
 				this.telephoneScreenCtrl.ActionChara(command.Actor, command.ActionName);
@@ -598,7 +598,7 @@ namespace Alriria {
 		}
 
 		public void ColoredChara(ColoredChara command) {
-			if(command.Target == GameDefine.IMAGE_TARGET.ADV) {
+			if(command.Target == GameDefine.IMAGE_TARGET.MAIN) {
 				this.advPortraitCtrl.ChangeColor(command.Actor, command.Color);
 			} else if(command.Target == GameDefine.IMAGE_TARGET.TELEPHONE) {
 				this.telephoneScreenCtrl.ChangeColor(command.Actor, command.Color);
@@ -659,16 +659,16 @@ namespace Alriria {
 			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.CHARA) > 0) {
 				this.advPortraitCtrl.Shake(command.Target, true, this.isSkipping ? 0f : command.Duration);
 			}
-			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.MESSAGE_BOX) > 0) {
+			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.WINDOW) > 0) {
 				this.messageBoxOperator.Shake(command.Target, true, this.isSkipping ? 0f : command.Duration);
 			}
-			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.BACKGROUND) > 0) {
+			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.BG) > 0) {
 				this.advBackgroundCtrl.PlayVibration(this.isSkipping ? 0f : command.Duration);
 			}
-			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.CURRENT_GIMMICK) > 0) {
+			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.GIMMICK) > 0) {
 				this.gimmickMngr.PlayVibration(this.isSkipping ? 0f : command.Duration);
 			}
-			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.SEARCH_MAP) > 0) {
+			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.MAP) > 0) {
 				this.searchCommunicator.PlayMapVibration(this.isSkipping ? 0f : command.Duration);
 			}
 		}
@@ -677,16 +677,16 @@ namespace Alriria {
 			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.CHARA) > 0) {
 				this.advPortraitCtrl.Shake(command.Target, false, 0f);
 			}
-			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.MESSAGE_BOX) > 0) {
+			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.WINDOW) > 0) {
 				this.messageBoxOperator.Shake(command.Target, false, 0f);
 			}
-			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.BACKGROUND) > 0) {
+			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.BG) > 0) {
 				this.advBackgroundCtrl.StopVibration();
 			}
-			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.CURRENT_GIMMICK) > 0) {
+			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.GIMMICK) > 0) {
 				this.gimmickMngr.StopVibration();
 			}
-			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.SEARCH_MAP) > 0) {
+			if((command.ShakeTarget & GameDefine.SHAKE_TARGET.MAP) > 0) {
 				this.searchCommunicator.StopMapVibration();
 			}
 		}
@@ -979,7 +979,7 @@ namespace Alriria {
 		}
 
 		public void LoadSound(SoundType sound_type, string sound_name, System.Action complete_callback) {
-			if(sound_type == SoundType.BGM) {
+			if(sound_type == SoundType.Bgm) {
 				StartCoroutine(Core.I.App.LoadBgm(complete_callback, sound_name));
 			} else if(sound_type == SoundType.Environment) {
 				StartCoroutine(Core.I.App.LoadEnvironment(complete_callback, sound_name));

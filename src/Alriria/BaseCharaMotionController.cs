@@ -150,7 +150,7 @@ namespace Alriria
         }
 
         // ポーズ名から対応するモーションを流す
-        public void PlayMotionFromPoseName(string pose_name, Action complete_callback)
+        public void PlayMotionFromPoseName(string pose_name, Action complete_callback = null)
         {
             // An empty pose name counts as nothing to play and completes at once.
             if (string.IsNullOrEmpty(pose_name))
@@ -165,7 +165,7 @@ namespace Alriria
         }
 
         // 指定時間かけてフェード
-        public void StartFade(bool fade_in, float duration, Action complete_callback)
+        public void StartFade(bool fade_in, float duration, Action complete_callback = null)
         {
             // Unlike the speed and animation calls, these three have no null check and throw if no
             // controller matches the current state.

@@ -236,7 +236,7 @@ namespace Alriria{
 		/// <param name="scenario_label">シナリオのラベル</param>
 		/// <param name="is_force_play">強制再生フラグ</param>
 		/// <param name="finish_callback">終了後のコールバック</param>
-		protected virtual void PlayScenario(string scenario_label, bool is_force_play, Action finish_callback){
+		protected virtual void PlayScenario(string scenario_label, bool is_force_play, Action finish_callback = null){
 			// Requests from an inactive gimmick are dropped, and the finish callback is never
 			// called.
 			if(!gameObject.activeInHierarchy){

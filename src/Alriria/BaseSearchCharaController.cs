@@ -35,7 +35,7 @@ namespace Alriria {
         // Serialize Field.
         //-----------------------------.
         // 担当キャラ.
-        [SerializeField, CustomLabel("担当キャラ")] protected GameDefine.ACTOR actor = GameDefine.ACTOR.ALICE;
+        [SerializeField, CustomLabel("担当キャラ")] protected GameDefine.ACTOR actor = GameDefine.ACTOR.NONE;
         // キャラクターパラメータ.
         [SerializeField, CustomLabel("キャラクターパラメータ")] protected CharacterParameter charaParam = null;
 
@@ -136,7 +136,7 @@ namespace Alriria {
         }
 
         // モーション変更.
-        public void ChangeMotion(GameDefine.SEARCH_CHARA_MOTION_STATE new_state, int layer, string animation_name, float cross_fade_duration, System.Action complete_callback)
+        public void ChangeMotion(GameDefine.SEARCH_CHARA_MOTION_STATE new_state, int layer, string animation_name, float cross_fade_duration, System.Action complete_callback = null)
         {
             motionCtrl.ChangeMotion(new_state, layer, animation_name, cross_fade_duration, complete_callback);
         }
@@ -257,7 +257,7 @@ namespace Alriria {
 
         //--------------.
         // モーション：フェードイン・アウト.
-        public void StartFade(bool fade_in, System.Action finish_callback)
+        public void StartFade(bool fade_in, System.Action finish_callback = null)
         {
             // Fade length is fixed at 0.25 seconds regardless of the caller.
             motionCtrl.StartFade(fade_in, 0.25f, () => finish_callback?.Invoke());

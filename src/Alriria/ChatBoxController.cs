@@ -76,7 +76,7 @@ namespace Alriria {
                 // Old character lines are hidden each time the box opens, so only ghost chatter
                 // shows at first.
                 foreach( BaseChatMessageController c in chatMessageList ) {
-                    if( c.Sender == BaseChatMessageController.SenderType.Chara ) {
+                    if( c.Sender == BaseChatMessageController.SENDER_TYPE.CHARACTER ) {
                         c.SetActive( false );
                     }
                 }
@@ -106,7 +106,7 @@ namespace Alriria {
 
             // An entry is reused only if it is a character line that is hidden or at the top.
             // Otherwise a new one is made, and the list keeps growing.
-            var insert_chat = chatMessageList.Find( x => x.Sender == BaseChatMessageController.SenderType.Chara && (!x.gameObject.activeInHierarchy || x.IsTopOfList) );
+            var insert_chat = chatMessageList.Find( x => x.Sender == BaseChatMessageController.SENDER_TYPE.CHARACTER && (!x.gameObject.activeInHierarchy || x.IsTopOfList) );
 
             if( insert_chat == null ) {
                 insert_chat = Instantiate( charaChatMessage, scrollView.content ).GetComponent<BaseChatMessageController>();
@@ -160,7 +160,7 @@ namespace Alriria {
             // ghost line, hiding each character line it moves to the bottom.
             var insert_chat = chatMessageList.Find( x => x.IsTopOfList );
 
-            if( insert_chat.Sender == BaseChatMessageController.SenderType.Chara ) {
+            if( insert_chat.Sender == BaseChatMessageController.SENDER_TYPE.CHARACTER ) {
                 insert_chat.SetActive( false );
                 insert_chat.SetToBottomPosition();
                 InsertGhoastMessage();

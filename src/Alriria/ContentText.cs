@@ -64,7 +64,7 @@ namespace Alriria
                     case SettingElementBase.ELEMENT_TYPE.T_TEXT_SKIP:
                         // Off is always saved as ALREADY_READ, so a skip type other than these two
                         // is replaced once the page is left.
-                        setting.SkipType = elem.GetOnOff() ? AppDefine.SkipType.ALL : AppDefine.SkipType.ALREADY_READ;
+                        setting.SkipType = elem.GetOnOff() ? AppDefine.SkipType.ALL : AppDefine.SkipType.ONLY_ALREADY;
                         break;
                     case SettingElementBase.ELEMENT_TYPE.T_TEXT_COLOR:
                         setting.IsChangeAlreadyTextColor = elem.GetOnOff();

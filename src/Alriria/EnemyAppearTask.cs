@@ -28,7 +28,7 @@ namespace Alriria
 					}
 				}
 			},
-			{ EnemyTaskFactory.STATE.LOOK, new PoseData
+			{ EnemyTaskFactory.STATE.LOOKINTO, new PoseData
 				{
 					beginPoseNames = new string[] { "横：登場２" },
 					isNeedFadeIn = false, isNeedLightUp = false,

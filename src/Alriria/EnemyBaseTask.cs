@@ -64,7 +64,7 @@ namespace Alriria
 		/// 実行前処理
 		/// </summary>
 		/// <param name="duration">遷移時間</param>
-		public virtual void PlayPreAction(float duration, System.Action complete_callback = null)
+		public virtual void PlayPreAction(float duration = 0f, System.Action complete_callback = null)
 		{
 			// The base Play* methods complete immediately, so a task that overrides none of them
 			// still advances through pre, main and post.

@@ -4,6 +4,7 @@ using UnityEngine;
 using Cymemex.Framework;
 using Cymemex.Framework.Localize;
 using Cymemex.Util;
+using Data;
 
 namespace Alriria
 {

@@ -104,7 +104,7 @@ namespace Alriria
             // Only normal stills get a footer here.
             if (this.stillType == GameDefine.EXTRA_STILL_TYPE.NORMAL)
             {
-                Core.I.ShowFooter(is_multi ? AppDefine.FOOTER_TYPE.EXTRA_STILL_MULTI : AppDefine.FOOTER_TYPE.EXTRA_STILL_SINGLE, null);
+                Core.I.ShowFooter(is_multi ? AppDefine.FOOTER_TYPE.STILL_VIEW : AppDefine.FOOTER_TYPE.STILL_VIEW_BACK_ONLY, null);
             }
         }
 

@@ -836,14 +836,14 @@ namespace Alriria
             return mapList.Find(x => x.label.Equals(map_name))?.thumbnail;
         }
 
-        public IEnumerable<int> GetGalerryIdList()
+        public List<int> GetGalerryIdList()
         {
-            return eventStillDataList.Select(x => x.id);
+            return eventStillDataList.Select(x => x.id).ToList();
         }
 
-        public IEnumerable<int> GetEndingIdList()
+        public List<int> GetEndingIdList()
         {
-            return endingDataList.Select(x => x.id);
+            return endingDataList.Select(x => x.id).ToList();
         }
 
         public bool IsExistsTransitionRuleImg(int transition_id)

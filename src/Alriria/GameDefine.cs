@@ -120,6 +120,7 @@ namespace Alriria
         {
             NORMAL,     // 通常
             GIMMICK,    // ギミック内のみ
+            ALBUM,      // 静止画切り替え
         }
 
         // カメラがフォーカスする対象の種別定義
@@ -195,6 +196,8 @@ namespace Alriria
             [InspectorName("息遣い：隠れ中")] BREATH_HIDING,
             [InspectorName("息遣い：息切れ")] BREATH_LESSNESS,
             [InspectorName("断末魔")] DESPERATE,
+            [InspectorName("交互に喋る：1")] TAKE_TURNS_1,
+            [InspectorName("交互に喋る：2")] TAKE_TURNS_2,
         }
 
         /// <summary>調査演出のキャラクター演出方向定義</summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Cymemex.Framework;
-using Cymemex.Framework.File;
 using Cymemex.Framework.Scenario;
 using Cymemex.Utils;
 

@@ -61,7 +61,7 @@ namespace Alriria {
 		/// <summary>
 		/// フォーカス対象を設定
 		/// </summary>
-		public void SetFocusTarget(Transform target, bool is_immediate) {
+		public void SetFocusTarget(Transform target, bool is_immediate = false) {
 			focusTarget = target;
 			if (is_immediate) {
 				transform.position = focusTarget.position;

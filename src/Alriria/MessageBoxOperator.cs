@@ -275,8 +275,8 @@ namespace Alriria
 
         public void SetMessageBoxType(GameDefine.MESSAGE_BOX_TYPE type)
         {
-            // SHORT selects the SIMPLE mapping and any other type selects TALK.
-            var tmp_mode = type == GameDefine.MESSAGE_BOX_TYPE.SHORT ? GameDefine.NOVEL_MODE.SIMPLE : GameDefine.NOVEL_MODE.TALK;
+            // SIMPLE selects the SIMPLE mapping and any other type selects TALK.
+            var tmp_mode = type == GameDefine.MESSAGE_BOX_TYPE.SIMPLE ? GameDefine.NOVEL_MODE.SIMPLE : GameDefine.NOVEL_MODE.TALK;
             foreach (var tmp_actor in Enum.GetValues(typeof(GameDefine.ACTOR)))
             {
                 // NONE keeps its original GIMMICK entry; only named actors are redirected.

@@ -99,7 +99,7 @@ namespace Alriria
                     });
             }
         }
-        public void Close(Action complete_event)
+        public void Close(Action complete_event = null)
         {
             if (this.isCallFromSavedataScene)
             {

@@ -454,7 +454,7 @@ namespace Alriria
             var is_on = IsLightOn;
 
             // 状態の切り替え
-            actionTask = taskFactory.GetTask(is_back ? TaskFactory.STATE.MOVE_TO_BACK : TaskFactory.STATE.MOVE_TO_FRONT);
+            actionTask = taskFactory.GetTask(is_back ? TaskFactory.STATE.MOVETO_BACK : TaskFactory.STATE.MOVETO_FRONT);
 
             // 振り向きモーションを取らない
             if (is_keep_side)
@@ -531,7 +531,7 @@ namespace Alriria
             var is_on = IsLightOn;
 
             // 状態の切り替え
-            actionTask = taskFactory.GetTask(is_back ? TaskFactory.STATE.HIDE_TO_BACK : TaskFactory.STATE.HIDE_TO_FRONT);
+            actionTask = taskFactory.GetTask(is_back ? TaskFactory.STATE.HIDE_BACK : TaskFactory.STATE.HIDE_FRONT);
 
             // ライトの状態を変更
             SetLightActivation(is_on, false);
@@ -849,7 +849,7 @@ namespace Alriria
         private void OnNotifyIntoAction(bool goto_back)
         {
             // 移動対象オブジェクトか判定
-            var step_dir = goto_back ? GameDefine.ACTIVATE_TYPE.TO_BACK : GameDefine.ACTIVATE_TYPE.TO_FRONT;
+            var step_dir = goto_back ? GameDefine.ACTIVATE_TYPE.INTO_BACK : GameDefine.ACTIVATE_TYPE.INTO_FRONT;
             // Layer-move targets win over hiding places; hiding is tried only when no move target
             // faces that way.
             var target = bodyInteractableTargetList.Find(x => x.GetActivateType() == step_dir);
@@ -869,7 +869,7 @@ namespace Alriria
             else
             {
                 // 隠れる
-                var hide_dir = goto_back ? GameDefine.ACTIVATE_TYPE.HIDE_TO_BACK : GameDefine.ACTIVATE_TYPE.HIDE_TO_FRONT;
+                var hide_dir = goto_back ? GameDefine.ACTIVATE_TYPE.HIDE_BACK : GameDefine.ACTIVATE_TYPE.HIDE_FRONT;
                 if (bodyInteractableTargetList.Any(x => x.GetActivateType() == hide_dir))
                 {
                     NotifyChangeHideMode?.Invoke(true, goto_back);

@@ -223,7 +223,7 @@ namespace Alriria
 
     private void SetLocalizedMapName(string map_name)
     {
-      mapNameShowCtrl.SetMapName(Core.I.App.localizeModel.GetText("LocalizeData_place", map_name, AppMain.currentLanguage));
+      mapNameShowCtrl.SetMapName(Core.I.App.localizeModel.GetText("LocalizeData_place", map_name, Cymemex.AppMain.currentLanguage));
     }
 
     private SearchMapController GetMap(string map_name)
@@ -340,7 +340,7 @@ namespace Alriria
 
       point.x += offset_x;
 
-      if (appear_chara_type == GameDefine.APPEAR_CHARA_TYPE.CHARACTER)
+      if (appear_chara_type == GameDefine.APPEAR_CHARA_TYPE.MAIN)
       {
         var chara_transform = searchCharaMngr.InstantiateCharacter(actor, is_operatable, direction, point, motion_name);
 

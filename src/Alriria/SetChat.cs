@@ -38,7 +38,7 @@ namespace Alriria
             string name = command.strValueList[(int)STR_VALUE_IDX.NAME];
             // Japanese uses the script's own text, while every other language pulls both fields
             // from the localize tables.
-            if ( AppMain.currentLanguage == GameDefine.LANGUAGE.ja )
+            if ( AppMain.currentLanguage == LocalizeModel.Language.Jpn )
             {
                 Name = name;
                 Text = command.textValue;

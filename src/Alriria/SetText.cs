@@ -34,7 +34,7 @@ namespace Alriria
 			if ( command.strValueList.Count > (int)STR_VALUE_IDX.MOUTH_MOVE_TARGET ) MouthTargetList.Add( ScriptDefine.STR_TO_ACTORID[ command.strValueList[(int)STR_VALUE_IDX.MOUTH_MOVE_TARGET] ] );
 			if ( command.strValueList.Count > (int)STR_VALUE_IDX.MOUTH_MOVE_TARGET_2nd ) MouthTargetList.Add( ScriptDefine.STR_TO_ACTORID[ command.strValueList[(int)STR_VALUE_IDX.MOUTH_MOVE_TARGET_2nd] ] );
 			
-            if ( AppMain.currentLanguage == GameDefine.LANGUAGE.ja )
+            if ( AppMain.currentLanguage == LocalizeModel.Language.Jpn )
             {
                 Text = command.textValue;
             }

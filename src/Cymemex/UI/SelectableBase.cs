@@ -8,6 +8,9 @@ namespace Cymemex.UI
     /// </summary>
     public abstract class SelectableBase : MonoBehaviour
     {
+        /// <summary>選択可能ならtrue（カーソルが飛ばす設定のときは無効な要素に止まらない）</summary>
+        public bool IsEnable { get; protected set; } = true;
+
         /// <summary>カーソルが乗った</summary>
         public abstract void OnFocus();
         /// <summary>カーソルが離れた</summary>

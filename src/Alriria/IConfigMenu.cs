@@ -1,0 +1,13 @@
+namespace Alriria
+{
+    /// <summary>
+    /// コンフィグメニューからの通知を受けるもの
+    /// </summary>
+    public interface IConfigMenu
+    {
+        void OpenSystemContent();
+        void OpenSoundContent();
+        void EnableContent();
+        void ReturnToTitle();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Alriria
+{
+    /// <summary>
+    /// ギミックからメッセージボックスへの設定
+    /// </summary>
+    public interface IMessageBoxAdaptor
+    {
+        void SetMessageBoxType(GameDefine.MESSAGE_BOX_TYPE type);
+    }
+}

@@ -1,0 +1,4 @@
+// 管理クラスの名前空間（ギミックのコントローラが using する）
+namespace Alriria.Manager
+{
+}

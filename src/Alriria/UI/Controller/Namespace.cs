@@ -1,0 +1,4 @@
+// UIコントローラの名前空間（ギミックのコントローラが using する）
+namespace Alriria.UI.Controller
+{
+}
