@@ -13,11 +13,12 @@ public static class GameHost
 {
     public static readonly string[] MixerGroups = { "Master", "Bgm", "Se", "Voice", "Environment" };
 
-    /// <summary>Registers the "Core" prefab and the "Loading" scene.</summary>
+    /// <summary>Registers the "Core" prefab (with its footer) and the "Loading" scene.</summary>
     public static void Register()
     {
         var core = Host.Prefab("Core");
-        core.AddComponent<Core>();
+        var footer = Host.Prefab("Footer");
+        Host.Set(core.AddComponent<Core>(), "footerPrefab", footer.AddComponent<Footer>());
         var transition = Host.Prefab("LoadingTransition");
         transition.AddComponent<LoadingTransition>();
         transition.transform.SetParent(core.transform, false);

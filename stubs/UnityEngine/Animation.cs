@@ -93,6 +93,8 @@ namespace UnityEngine
         // ---- states ----
         /// <summary>Host: the state's length in seconds (normalized time 1 is its end) and whether it loops.</summary>
         public void SetStateLength(string state, float seconds, bool loop = false) { var s = Def(state); s.length = seconds; s.loop = loop; }
+        /// <summary>Host: the controller's default state, current from the start and entered on the first frame.</summary>
+        public void SetDefaultState(string state, int layer = 0) { var l = L(layer); Def(state); l.state = l.next = state; l.time = l.nextTime = 0f; l.pending = true; l.entered = false; }
         /// <summary>Host: a behaviour called as the state enters, updates and exits.</summary>
         public void AddStateBehaviour(string state, StateMachineBehaviour behaviour) { Def(state).behaviours.Add(behaviour); }
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour

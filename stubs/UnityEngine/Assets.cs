@@ -1,7 +1,8 @@
 // Stand-in for Unity's asset types and AssetBundle: a bundle is the folder
 // StreamingAssets/<platform>/<bundle name>; an asset is <asset name>.json in it. A ScriptableObject
 // asset is read with JsonUtility into the type its "m_Script" names (or the type asked for);
-// textures, sprites, prefabs and audio clips are blank placeholders (a clip takes its "length").
+// textures, sprites and audio clips are blank placeholders (a clip takes its "length"); a prefab is
+// the one the host registered under the asset's name (Host.RegisterResource), else a blank one.
 using System;
 using System.IO;
 using System.Linq;
@@ -112,7 +113,7 @@ namespace UnityEngine
             if (type == typeof(AudioClip)) return new AudioClip { name = stem, length = Number("length", 1f) };
             var tex = new Texture2D((int)Number("width", 2), (int)Number("height", 2)) { name = stem };
             if (type == typeof(Sprite)) return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            if (type == typeof(GameObject)) return Host.Prefab(stem);
+            if (type == typeof(GameObject)) return Host.LoadResource(stem) as GameObject ?? Host.Prefab(stem);
             if (type == typeof(TextAsset)) return new TextAsset(json) { name = stem };
             return tex;
         }
