@@ -22,7 +22,7 @@ using Xunit;
 /// </summary>
 public static class InGameScene
 {
-    /// <summary>Name of the map's auto search point that starts Scenario_001 while チャプター is 1.</summary>
+    /// <summary>Name of MAP_001's auto search point: it plays Scenario_001 while チャプター is 1 (a new game; it sets 2 first) or 3 (the ending; it sets 4 first).</summary>
     public const string StartPoint = "SP_START";
 
     /// <summary>Registers the scene and the prefabs (call before GameRun.Boot, which loads them).</summary>
@@ -334,28 +334,31 @@ public static class InGameScene
 
     // ---- prefabs the data set names ----
 
-    /// <summary>MAP_001: an initial point and the auto point SP_START that plays Scenario_001 while チャプター is 1 (setting it to 2 first).</summary>
+    /// <summary>MAP_001: an initial point and the auto point SP_START that plays Scenario_001 while チャプター is 1 or 3 (setting it to 2 or 4 first).</summary>
     static GameObject MapPrefab()
     {
         var map = Host.Prefab("Map_001");
         var initial = Node(map.transform, "InitialPoint");
         var point = Node(map.transform, StartPoint);
-        var target = Node(point.transform, "Target");
         var sp = point.AddComponent<SearchPointController>();
         Host.Set(sp, "searchPointName", StartPoint);
-        var container = new SearchPointController.SearchPointContainer
-        {
-            target = target,
-            scenarioLabel = "Scenario_001",
-            procTrigger = GameDefine.ACTIVATE_TYPE.AUTO,
-            destinationData = new SearchPointController.DestinationAreaData(),
-            compareList = new SearchPointController.CompareDataList(),
-            beginOperateVariableList = new SearchPointController.OperateVariableList(),
-        };
-        container.compareList.Add(new SearchPointController.CompareData { valueName = "チャプター", operation = SearchPointController.CompareData.OPERATION.EQUAL, value = 1 });
-        container.beginOperateVariableList.Add(new SearchPointController.OperateVariable { valueName = "チャプター", operation = SearchPointController.OperateVariable.OPERATION.ASSIGN, value = 2 });
         var list = new SearchPointController.SearchPointContainerList();
-        list.Add(container);
+        // While チャプター is 1 (a new game) and again at 3 (its ending), setting it on first.
+        foreach (var (chapter, next) in new[] { (1, 2), (3, 4) })
+        {
+            var container = new SearchPointController.SearchPointContainer
+            {
+                target = Node(point.transform, "Chapter" + chapter),
+                scenarioLabel = "Scenario_001",
+                procTrigger = GameDefine.ACTIVATE_TYPE.AUTO,
+                destinationData = new SearchPointController.DestinationAreaData(),
+                compareList = new SearchPointController.CompareDataList(),
+                beginOperateVariableList = new SearchPointController.OperateVariableList(),
+            };
+            container.compareList.Add(new SearchPointController.CompareData { valueName = "チャプター", operation = SearchPointController.CompareData.OPERATION.EQUAL, value = chapter });
+            container.beginOperateVariableList.Add(new SearchPointController.OperateVariable { valueName = "チャプター", operation = SearchPointController.OperateVariable.OPERATION.ASSIGN, value = next });
+            list.Add(container);
+        }
         Host.Set(sp, "searchPointContainerList", list);
         var ctrl = map.AddComponent<SearchMapController>();
         Host.Set(ctrl, "initialPoint", initial.transform);
@@ -380,9 +383,15 @@ public static class InGameScene
         var chara = Host.Prefab("Chara_Search_01");
         chara.AddComponent<SortingGroup>();
         var motion = Node(chara.transform, "Motion", typeof(MotionVoiceController));
-        var body = Node(motion.transform, "Body", typeof(Animator));
-        Node(body.transform, "Sprite", typeof(SpriteRenderer));
-        body.AddComponent<SearchCharaAnimatorController>();
+        // One rig per motion state; the motion controller shows the rig of the current state.
+        foreach (GameDefine.SEARCH_CHARA_MOTION_STATE state in Enum.GetValues(typeof(GameDefine.SEARCH_CHARA_MOTION_STATE)))
+        {
+            if (state == GameDefine.SEARCH_CHARA_MOTION_STATE.NONE) continue;
+            var body = Node(motion.transform, "Body_" + state, typeof(Animator));
+            Node(body.transform, "Sprite", typeof(SpriteRenderer));
+            Node(body.transform, "bone_focus");
+            Host.Set(body.AddComponent<SearchCharaAnimatorController>(), "motion_state", state);
+        }
         motion.AddComponent<SearchCharaMotionController>();
         Node(chara.transform, "QuestionMark", typeof(SpriteRenderer)).AddComponent<QuestionMarkController>();
         var mark = Node(chara.transform, "UseItemMark", typeof(PingPongMover));

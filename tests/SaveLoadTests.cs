@@ -48,12 +48,13 @@ public class SaveLoadTests
         Repeat(3, kb.upArrowKey);
         SaveDataScene.Press(kb.enterKey);
         SaveDataScene.Press(kb.enterKey);
-        SaveDataScene.Press(kb.enterKey);
-        Assert.True(Host.StepUntil(() => Host.ActiveScene == SceneName.InGame));
+        SaveDataScene.Press(kb.enterKey, 0);
+        Assert.True(Host.StepUntil(() => !Core.I.CanChangeScene));
         Assert.True(App.IsDataLoad);
         Assert.Equal(3, App.gameDataModel.GetScriptValue("チャプター"));
         Assert.Equal(1, App.gameData.LastSavedIdx);
         Assert.Empty(Host.Exceptions);
+        Assert.True(Host.StepUntil(() => Host.ActiveScene == SceneName.InGame));
 
         GameRun.Boot(folder);
         Assert.Equal(1, App.gameData.LastSavedIdx);
@@ -98,7 +99,7 @@ public class SaveLoadTests
         Assert.NotNull(App.gameData.Load(2));
 
         SaveDataScene.Press(kb.escapeKey);
-        SaveDataScene.Press(kb.escapeKey);
+        SaveDataScene.Press(kb.escapeKey, 0);
         Assert.Empty(Host.Exceptions);
         Assert.True(Host.StepUntil(() => Host.ActiveScene == SceneName.Title));
         Assert.Equal(SceneName.SaveData, Core.I.PreSceneName);
