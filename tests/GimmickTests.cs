@@ -14,9 +14,9 @@ public class GimmickTests
 {
     const string Clear = "clear";
 
-    static void Tap(ButtonControl key, int hold = 1)
+    static void Tap(ButtonControl key)
     {
-        key.Press(); Host.Step(hold + 1); key.Release(); Host.Step();
+        key.Press(); Host.Step(2); key.Release(); Host.Step();
     }
 
     [Fact]
