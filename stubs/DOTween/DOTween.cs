@@ -180,7 +180,6 @@ namespace DG.Tweening
     public static class DOTween
     {
         internal static readonly List<Tween> tweens = new List<Tween>();
-        static int seenFrame;
 
         public static Sequence Sequence() { return Add(new Sequence()); }
 
@@ -204,7 +203,6 @@ namespace DG.Tweening
         /// <summary>Called by the stand-in's Host once a frame: advances every playing tween.</summary>
         public static void Tick(float deltaTime, float unscaledDeltaTime)
         {
-            Sync();
             foreach (var t in tweens.ToArray())
             {
                 if (!t.active) continue;
@@ -232,17 +230,12 @@ namespace DG.Tweening
 
         internal static T Add<T>(T t) where T : Tween
         {
-            Sync();
             tweens.Add(t);
             return t;
         }
 
-        // Host.Reset starts the frame count again: tweens of the run before are forgotten.
-        static void Sync()
-        {
-            if (Time.frameCount < seenFrame) tweens.Clear();
-            seenFrame = Time.frameCount;
-        }
+        /// <summary>Called by the stand-in's Host.Reset: tweens of the run before are forgotten.</summary>
+        internal static void Reset() { tweens.Clear(); }
     }
 
     public static class DOVirtual
