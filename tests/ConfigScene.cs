@@ -42,7 +42,7 @@ public class ConfigScene
         Host.Step(15);
     }
 
-    public static void Tap(ButtonControl key) { key.Press(); Host.Step(1); key.Release(); Host.Step(1); }
+    public static void Tap(ButtonControl key) { GameRun.Tap(key); }
     /// <summary>Holds a key for that many frames, then releases it.</summary>
     public static void Hold(ButtonControl key, int frames) { key.Press(); Host.Step(frames); key.Release(); Host.Step(1); }
     public static Keyboard Keys => Keyboard.current;

@@ -11,13 +11,7 @@ public class ExtraTests
 {
     static Keyboard Keys => Keyboard.current;
 
-    static void Press(ButtonControl key, int frames = 2)
-    {
-        key.Press();
-        Host.Step();
-        key.Release();
-        Host.Step(frames);
-    }
+    static void Press(ButtonControl key, int frames = 2) { GameRun.Tap(key, frames); }
 
     static string Localized(string label) { return GameRun.App.localizeModel.GetText("LocalizeData_system", label, AppMain.currentLanguage); }
     static string Localized(int id) { return GameRun.App.localizeModel.GetText("LocalizeData_system", id, AppMain.currentLanguage); }

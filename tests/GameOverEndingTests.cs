@@ -176,7 +176,7 @@ public static class InGamePlay
     public static SearchCharaController Chara => InGameScene.Search.GetComponentInChildren<SearchCharaController>();
 
     /// <summary>Presses and releases a key, a frame each.</summary>
-    public static void Tap(ButtonControl key) { key.Press(); Host.Step(); key.Release(); Host.Step(); }
+    public static void Tap(ButtonControl key) { GameRun.Tap(key); }
 
     /// <summary>Submits each line until the scenario part is done and the search character can move.</summary>
     public static void PlayToSearch()

@@ -2,6 +2,7 @@ using System.IO;
 using Cymemex;
 using Cymemex.Framework;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,6 +11,15 @@ using Xunit;
 public static class GameRun
 {
     public static AppMain App => Core.I.App;
+
+    /// <summary>Presses a key for one frame, releases it, then steps the given frames.</summary>
+    public static void Tap(ButtonControl key, int settle = 1)
+    {
+        key.Press();
+        Host.Step();
+        key.Release();
+        Host.Step(settle);
+    }
 
     public static string NewSaveFolder() { return Directory.CreateTempSubdirectory("game-test-").FullName; }
 

@@ -32,13 +32,7 @@ public static class SaveDataScene
     }
 
     /// <summary>Presses and releases a key, each seen on the next frame, then lets the UI settle.</summary>
-    public static void Press(ButtonControl key, int settle = 30)
-    {
-        key.Press();
-        Host.Step();
-        key.Release();
-        Host.Step(settle);
-    }
+    public static void Press(ButtonControl key, int settle = 30) { GameRun.Tap(key, settle); }
 
     static void Build()
     {

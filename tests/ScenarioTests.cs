@@ -24,7 +24,7 @@ public static class Scenario
         WaitShown(InGameScene.TalkBox, Line0);
     }
 
-    public static void Press(ButtonControl key) { key.Press(); Host.Step(1); key.Release(); Host.Step(1); }
+    public static void Press(ButtonControl key) { GameRun.Tap(key); }
     public static void Submit() { Press(Keyboard.current.enterKey); }
 
     public static SuperTextMesh Text(BaseMessageBoxController box) { return box.GetComponentsInChildren<SuperTextMesh>(true)[0]; }
