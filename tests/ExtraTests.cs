@@ -14,7 +14,6 @@ public class ExtraTests
     static void Press(ButtonControl key, int frames = 2) { GameRun.Tap(key, frames); }
 
     static string Localized(string label) { return GameRun.App.localizeModel.GetText("LocalizeData_system", label, AppMain.currentLanguage); }
-    static string Localized(int id) { return GameRun.App.localizeModel.GetText("LocalizeData_system", id, AppMain.currentLanguage); }
 
     static ExtraThumbnalButton[] Thumbnails<T>() where T : Component
     {
@@ -26,7 +25,7 @@ public class ExtraTests
     /// <summary>Boots with stills 1 and 3 and ending 2 opened, and steps until the Extra scene takes menu input.</summary>
     static ExtraManager Open()
     {
-        ExtraScene.RegisterAlbumGimmick();
+        ExtraScene.RegisterPrefabs();
         GameRun.Boot();
         ExtraScene.Register();
         Host.RegisterScene(SceneName.Title, () => { });   // where cancel leads; only the change is seen
@@ -69,10 +68,10 @@ public class ExtraTests
         Press(Keys.enterKey, 20);
         var detail = ending.transform.Find("DetailText").GetComponent<SuperTextMesh>();
         var detailImage = ending.transform.Find("DetailImage").GetComponent<Image>();
-        Assert.Equal(Localized(6), detail.text);
+        Assert.Equal("未開放", detail.text);
         Assert.False(detailImage.enabled);
         Press(Keys.downArrowKey);
-        Assert.Equal(Localized(2), detail.text);
+        Assert.Equal("扉の向こうに閉じ込められた。", detail.text);
         Assert.True(detailImage.enabled);
         Assert.Same(model.GetEndingSnapShot(2), detailImage.sprite);
         Press(Keys.escapeKey, 20);
@@ -141,6 +140,57 @@ public class ExtraTests
         Assert.Equal(0f, content.localPosition.x);
         Press(Keys.downArrowKey);
         Assert.True(extra.GetComponentInChildren<EndingPanelController>(true).gameObject.activeSelf);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void FromTitleASeenEndingPlaysBackAndTheEndingsListTakesInputAgain()
+    {
+        ExtraScene.RegisterPrefabs();
+        TitleScene.Open(() => GameRun.App.gameData.OpenEnding(1));
+        ExtraScene.Register();
+        SceneKit.Press(Keys.enterKey);
+        TitleScene.WaitForMenu();
+        SceneKit.Press(Keys.downArrowKey);
+        SceneKit.Press(Keys.downArrowKey);
+        SceneKit.Press(Keys.enterKey);
+        SceneKit.Wait(() => Host.ActiveScene == SceneName.Extra && Core.I.CanChangeScene, "Extra did not open");
+        Host.Step(30);
+        var extra = Object.FindObjectOfType<ExtraManager>();
+        var ui = extra.transform.Find("ExtraUI").GetComponent<CanvasGroup>();
+        var panel = extra.GetComponentInChildren<EndingPanelController>(true).transform;
+        var title = panel.Find("DetailTitle").GetComponent<SuperTextMesh>();
+        var text = panel.Find("DetailText").GetComponent<SuperTextMesh>();
+
+        // The seen ending shows its own title and text; submit on the unseen one only sounds.
+        Press(Keys.downArrowKey);
+        Press(Keys.enterKey, 20);
+        Assert.Equal(("夜明け", "屋敷から抜け出し、朝を迎えた。"), (title.text, text.text));
+        Press(Keys.downArrowKey);
+        Assert.DoesNotContain("SE_003", OutGameScenes.Playing("SE"));
+        Press(Keys.enterKey, 60);
+        Assert.Contains("SE_003", OutGameScenes.Playing("SE"));
+        Assert.Equal(1f, ui.alpha);
+
+        // Submit on the seen one fades the menu out and plays its scenario to the end.
+        Press(Keys.upArrowKey);
+        Press(Keys.enterKey, 60);
+        Assert.Equal(0f, ui.alpha);
+        var box = extra.GetComponentInChildren<ShortMessageBoxController>(true);
+        foreach (var line in new[] { "窓の外が白み始めた。", "二人は屋敷を後にした。" })
+        {
+            Scenario.WaitShown(box, line);
+            Scenario.Submit();
+        }
+
+        // The menu fades back in with the endings panel's footer and takes input again.
+        SceneKit.Wait(() => ui.alpha == 1f && InGamePlay.Footer == AppDefine.FOOTER_TYPE.ENDING_VIEW, "the endings list did not come back");
+        Host.Step(15);
+        Press(Keys.downArrowKey);
+        Assert.Equal("？？？", title.text);
+        Press(Keys.escapeKey, 20);
+        Press(Keys.escapeKey);
+        SceneKit.Wait(() => Host.ActiveScene == SceneName.Title && GameRun.App.IsMoveToTitle, "back did not return to Title");
         Assert.Empty(Host.Exceptions);
     }
 }

@@ -28,10 +28,16 @@ public static class InGameScene
     /// <summary>Registers the scene and the prefabs (call before GameRun.Boot, which loads them).</summary>
     public static void Register(Action<GameObject> customize = null)
     {
+        RegisterPrefabs();
+        Host.RegisterScene("InGame", () => Build(customize));
+    }
+
+    /// <summary>The prefabs that the data set names: the map MAP_001, the ADV and search characters.</summary>
+    public static void RegisterPrefabs()
+    {
         Host.RegisterResource("Map_001", MapPrefab());
         Host.RegisterResource("Chara_ADV_01", AdvCharaPrefab());
         Host.RegisterResource("Chara_Search_01", SearchCharaPrefab());
-        Host.RegisterScene("InGame", () => Build(customize));
     }
 
     /// <summary>Register + GameRun.Boot + Enter: boots and steps until InGame has started.</summary>
@@ -79,6 +85,23 @@ public static class InGameScene
         root.SetActive(false);
         var t = root.transform;
 
+        var (search, adv, inventory, cursor) = Parts(t);
+        Add<GameOverController>(t, "GameOver", typeof(CanvasGroup), typeof(Canvas));
+        Node(root.transform.Find("GameOver"), "Effect").AddComponent<Animator>();
+        SaveDataPanel(t);
+
+        var manager = root.AddComponent<InGameManager>();
+        Host.Set(manager, "searchMngr", search);
+        Host.Set(manager, "advMngr", adv);
+        Host.Set(manager, "inventoryMngr", inventory);
+        Host.Set(manager, "cursorMngr", cursor);
+        customize?.Invoke(root);
+        root.SetActive(true);
+    }
+
+    /// <summary>The cameras and the search, ADV, inventory and cursor parts, as the InGame and Extra scenes hold them.</summary>
+    public static (SearchManager, AdvManager, InventoryManager, CursorManager) Parts(Transform t)
+    {
         Cameras(t);
         var search = Node(t, "SearchManager").AddComponent<SearchManager>();
         var mapName = Add<MapNameShowController>(search.transform, "MapName");
@@ -99,19 +122,7 @@ public static class InGameScene
         var pause = Add<PauseSystemController>(adv.transform, "PauseSystem", typeof(CanvasGroup), typeof(Canvas));
         Dialog<PauseDialog>(pause.transform, "PauseDialog");
 
-        var inventory = Inventory(t);
-        var cursor = Cursor(t);
-        Add<GameOverController>(t, "GameOver", typeof(CanvasGroup), typeof(Canvas));
-        Node(root.transform.Find("GameOver"), "Effect").AddComponent<Animator>();
-        SaveDataPanel(t);
-
-        var manager = root.AddComponent<InGameManager>();
-        Host.Set(manager, "searchMngr", search);
-        Host.Set(manager, "advMngr", adv);
-        Host.Set(manager, "inventoryMngr", inventory);
-        Host.Set(manager, "cursorMngr", cursor);
-        customize?.Invoke(root);
-        root.SetActive(true);
+        return (search, adv, Inventory(t), Cursor(t));
     }
 
     static void Cameras(Transform t)

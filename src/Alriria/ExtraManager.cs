@@ -298,7 +298,7 @@ namespace Alriria
 
                 // The black overlay set in OnReadyFinishEnding is cleared only after the UI has
                 // faded back in, so the ending video is never seen between them.
-                Core.I.ShowFooter(AppDefine.FOOTER_TYPE.EXTRA_MENU_SELECT, ()=>
+                Core.I.ShowFooter(AppDefine.FOOTER_TYPE.ENDING_VIEW, ()=>
                 {
                     endingPanelController.SetEnable(true);
                     // BGM is restarted after an ending; the gallery path does not restart it
