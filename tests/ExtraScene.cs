@@ -72,8 +72,8 @@ public static class ExtraScene
             Host.Set(gallery, "scrollController", scroll.AddComponent<GalleryScrollController>());
             var ending = Panel<EndingPanelInputController, EndingPanelController>(ui.transform, "EndingPanel", EndingIds, 2);
             Host.Set(ending, "detailImage", Child(ending.transform, "DetailImage", typeof(Image)).GetComponent<Image>());
-            Host.Set(ending, "detailTitle", Child(ending.transform, "DetailTitle", typeof(STMLocalizeText)).GetComponent<STMLocalizeText>());
-            Host.Set(ending, "detailText", Child(ending.transform, "DetailText", typeof(STMLocalizeText)).GetComponent<STMLocalizeText>());
+            Host.Set(ending, "detailTitle", Add<STMLocalizeText>(Child(ending.transform, "DetailTitle"), ("sheetName", "LocalizeData_ending_title")));
+            Host.Set(ending, "detailText", Add<STMLocalizeText>(Child(ending.transform, "DetailText"), ("sheetName", "LocalizeData_ending_text")));
             var bgm = Child(ui.transform, "BGM");
             Child(bgm.transform, "Name", typeof(STMLocalizeText));
             bgm.AddComponent<ExtraBGMInputController>();

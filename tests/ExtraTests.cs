@@ -1,6 +1,5 @@
 using System.Linq;
 using Alriria;
-using Cymemex;
 using Cymemex.Framework;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -12,9 +11,6 @@ public class ExtraTests
     static Keyboard Keys => Keyboard.current;
 
     static void Press(ButtonControl key, int frames = 2) { GameRun.Tap(key, frames); }
-
-    static string Localized(string label) { return GameRun.App.localizeModel.GetText("LocalizeData_system", label, AppMain.currentLanguage); }
-    static string Localized(int id) { return GameRun.App.localizeModel.GetText("LocalizeData_system", id, AppMain.currentLanguage); }
 
     static ExtraThumbnalButton[] Thumbnails<T>() where T : Component
     {
@@ -69,10 +65,10 @@ public class ExtraTests
         Press(Keys.enterKey, 20);
         var detail = ending.transform.Find("DetailText").GetComponent<SuperTextMesh>();
         var detailImage = ending.transform.Find("DetailImage").GetComponent<Image>();
-        Assert.Equal(Localized(6), detail.text);
+        Assert.Equal("まだ見ていないエンディング。", detail.text);
         Assert.False(detailImage.enabled);
         Press(Keys.downArrowKey);
-        Assert.Equal(Localized(2), detail.text);
+        Assert.Equal("扉は二度と開かなかった。", detail.text);
         Assert.True(detailImage.enabled);
         Assert.Same(model.GetEndingSnapShot(2), detailImage.sprite);
         Press(Keys.escapeKey, 20);
@@ -80,10 +76,10 @@ public class ExtraTests
         // The music room plays the first track and the left trigger moves on, wrapping round.
         var title = extra.GetComponentInChildren<ExtraBGMController>().GetComponentInChildren<SuperTextMesh>();
         Assert.Equal(new[] { "BGM_001" }, OutGameScenes.Playing("BGM"));
-        Assert.Equal(Localized("MUSIC_001"), title.text);
+        Assert.Equal("テーマ", title.text);
         Press(Keys.zKey, 40);
         Assert.Equal(new[] { "BGM_002" }, OutGameScenes.Playing("BGM"));
-        Assert.Equal(Localized("MUSIC_002"), title.text);
+        Assert.Equal("静かな廊下", title.text);
         Press(Keys.zKey, 40);
         Assert.Equal(new[] { "BGM_001" }, OutGameScenes.Playing("BGM"));
         Assert.Empty(Host.Exceptions);

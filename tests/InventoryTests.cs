@@ -126,6 +126,7 @@ public class InventoryTests
         var memos = s.Inventory.GetComponentsInChildren<MemoIconController>();
         Assert.Equal("走り書きのメモ", Text(Assert.Single(memos).GetComponentInChildren<STMLocalizeText>()));
         Assert.Equal("走り書きのメモ", Text(detailName));
+        Assert.Equal("「鍵は奥の部屋」と書いてある。", Text(detail.transform.Find("itemDescLabel")));
 
         // Cancel goes back to the menu; left and submit open the items: the held one shows, the other is dimmed.
         Search.Tap(kb.escapeKey, 60);

@@ -144,7 +144,7 @@ public class SearchTests
         Assert.True(s.Map("MAP_002").gameObject.activeSelf);
         Assert.Equal(new Vector2(3.5f, 0f), (Vector2)ikoma.transform.position);
         Assert.Equal(SEARCH_CHARA_DIRECTION.LEFT, ikoma.Direction);
-        Assert.Equal("MAP_002", s.Manager.GetComponentInChildren<SuperTextMesh>()._text);
+        Assert.Equal("奥の部屋", s.Manager.GetComponentInChildren<SuperTextMesh>()._text);
         Assert.Equal(2, s.Scenarios.Count);
         Assert.Empty(Host.Exceptions);
     }

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using Alriria;
-using Cymemex;
 using Cymemex.Framework;
 using UnityEngine;
 using Xunit;
 
 public class StaffRollTests
 {
-    static string Localized(string label) { return GameRun.App.localizeModel.GetText("LocalizeData_system", label, AppMain.currentLanguage); }
-
     /// <summary>Steps until Title, noting the text of each notice as it comes fully in.</summary>
     static List<string> RunToTitle()
     {
@@ -51,7 +48,7 @@ public class StaffRollTests
 
         var shown = RunToTitle();
         Assert.Equal(SceneName.Title, Host.ActiveScene);
-        Assert.Equal(new[] { "OPEN_EXTRA", "OPEN_STILL", "OPEN_ENDING" }.Select(Localized), shown);
+        Assert.Equal(new[] { "エクストラが開放されました", "ギャラリーに新しい絵が追加されました", "新しいエンディングが追加されました" }, shown);
         Assert.False(data.IsExtraOpenNow || data.IsGetNewStill || data.IsGetNewEnding);
         Assert.False(data.isDirty);
 
