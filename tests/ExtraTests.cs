@@ -1,6 +1,5 @@
 using System.Linq;
 using Alriria;
-using Cymemex;
 using Cymemex.Framework;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -12,8 +11,6 @@ public class ExtraTests
     static Keyboard Keys => Keyboard.current;
 
     static void Press(ButtonControl key, int frames = 2) { GameRun.Tap(key, frames); }
-
-    static string Localized(string label) { return GameRun.App.localizeModel.GetText("LocalizeData_system", label, AppMain.currentLanguage); }
 
     static ExtraThumbnalButton[] Thumbnails<T>() where T : Component
     {
@@ -68,10 +65,10 @@ public class ExtraTests
         Press(Keys.enterKey, 20);
         var detail = ending.transform.Find("DetailText").GetComponent<SuperTextMesh>();
         var detailImage = ending.transform.Find("DetailImage").GetComponent<Image>();
-        Assert.Equal("未開放", detail.text);
+        Assert.Equal("まだ見ていないエンディング。", detail.text);
         Assert.False(detailImage.enabled);
         Press(Keys.downArrowKey);
-        Assert.Equal("扉の向こうに閉じ込められた。", detail.text);
+        Assert.Equal("扉は二度と開かなかった。", detail.text);
         Assert.True(detailImage.enabled);
         Assert.Same(model.GetEndingSnapShot(2), detailImage.sprite);
         Press(Keys.escapeKey, 20);
@@ -79,10 +76,10 @@ public class ExtraTests
         // The music room plays the first track and the left trigger moves on, wrapping round.
         var title = extra.GetComponentInChildren<ExtraBGMController>().GetComponentInChildren<SuperTextMesh>();
         Assert.Equal(new[] { "BGM_001" }, OutGameScenes.Playing("BGM"));
-        Assert.Equal(Localized("MUSIC_001"), title.text);
+        Assert.Equal("テーマ", title.text);
         Press(Keys.zKey, 40);
         Assert.Equal(new[] { "BGM_002" }, OutGameScenes.Playing("BGM"));
-        Assert.Equal(Localized("MUSIC_002"), title.text);
+        Assert.Equal("静かな廊下", title.text);
         Press(Keys.zKey, 40);
         Assert.Equal(new[] { "BGM_001" }, OutGameScenes.Playing("BGM"));
         Assert.Empty(Host.Exceptions);
@@ -165,7 +162,7 @@ public class ExtraTests
         // The seen ending shows its own title and text; submit on the unseen one only sounds.
         Press(Keys.downArrowKey);
         Press(Keys.enterKey, 20);
-        Assert.Equal(("夜明け", "屋敷から抜け出し、朝を迎えた。"), (title.text, text.text));
+        Assert.Equal(("夜明け", "夜が明け、二人は家を出た。"), (title.text, text.text));
         Press(Keys.downArrowKey);
         Assert.DoesNotContain("SE_003", OutGameScenes.Playing("SE"));
         Press(Keys.enterKey, 60);
@@ -187,7 +184,7 @@ public class ExtraTests
         SceneKit.Wait(() => ui.alpha == 1f && InGamePlay.Footer == AppDefine.FOOTER_TYPE.ENDING_VIEW, "the endings list did not come back");
         Host.Step(15);
         Press(Keys.downArrowKey);
-        Assert.Equal("？？？", title.text);
+        Assert.Equal("未開放", title.text);
         Press(Keys.escapeKey, 20);
         Press(Keys.escapeKey);
         SceneKit.Wait(() => Host.ActiveScene == SceneName.Title && GameRun.App.IsMoveToTitle, "back did not return to Title");
