@@ -127,8 +127,8 @@ public static class EnemyScene
     /// <summary>
     /// The enemy: rigs for the side and front motions (animator states with their lengths, the
     /// one-shot ones reporting their end), the light-up, its voice source, the four trigger boxes
-    /// reaching ahead of it (appear, detect = STAY, attack begin, attack), the head it drops and the
-    /// push and block colliders.
+    /// reaching ahead of it (appear, detect = STAY, attack begin, attack: its box off, as Initialize
+    /// leaves it to the prefab), the head it drops and the push and block colliders.
     /// </summary>
     static GameObject Enemy()
     {
@@ -175,7 +175,9 @@ public static class EnemyScene
         Host.Set(ctrl, "appearTriggerCtrl", Trigger("AppearTrigger", 1f));
         Host.Set(ctrl, "playerDetectorCtrl", Trigger("Detector", 5f, HitCheckSender.TYPE.STAY));
         Host.Set(ctrl, "attackBeginInteractionCtrl", Trigger("AttackBegin", 1f));
-        Host.Set(ctrl, "attackInteractionCtrl", Trigger("Attack", 2.5f));
+        var attack = Trigger("Attack", 2.5f);
+        attack.GetComponent<BoxCollider2D>().enabled = false;
+        Host.Set(ctrl, "attackInteractionCtrl", attack);
         Host.Set(ctrl, "dropHead", Node(enemy.transform, "Head"));
         Host.Set(ctrl, "playerPushCollider", Node(enemy.transform, "Push").AddComponent<BoxCollider2D>());
         Host.Set(ctrl, "playerBlockCollider", Node(enemy.transform, "Block").AddComponent<BoxCollider2D>());

@@ -13,16 +13,20 @@ public class EnemyTests
 
     static void Tap(ButtonControl key) { key.Press(); EnemyScene.Step(2); key.Release(); EnemyScene.Step(1); }
 
-    /// <summary>Walks the patrol in until the player stands in its sight, then moves the player so it is noticed.</summary>
+    /// <summary>Lets the patrol pass the standing player once, then moves the player in its sight so it is noticed.</summary>
     static EnemyCharaController NoticedWhileMoving()
     {
         var enemy = EnemyScene.StartPatrol();
         var player = EnemyScene.Player;
         EnemyScene.Step(30);
         Assert.InRange(enemy.transform.position.x, EnemyScene.EnemyX - 2f, EnemyScene.EnemyX - 1f);
-        Assert.True(EnemyScene.StepUntil(() => Gap(enemy) < 5f));
-        EnemyScene.Step(5);
+
+        // Standing still, the player goes unnoticed: the patrol walks past it, untouched, and comes round again.
+        Assert.True(EnemyScene.StepUntil(() => Gap(enemy) < -1f || !player.CheckOperatable()));
+        Assert.True(player.CheckOperatable());
         Assert.False(player.CheckNowRunAway());
+        Assert.True(EnemyScene.StepUntil(() => Gap(enemy) > 5f));
+        Assert.True(EnemyScene.StepUntil(() => Gap(enemy) < 5f));
 
         Tap(Keyboard.current.rightArrowKey);
         Assert.True(player.CheckNowRunAway());
