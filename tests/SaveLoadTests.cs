@@ -135,7 +135,8 @@ public class SaveLoadTests
         var map = ScriptableObject.CreateInstance<FooterKeyMapData>();
         var xbox = Sprite.Create(null, new Rect(0, 0, 48, 48), Vector2.zero);
         var sw = Sprite.Create(null, new Rect(0, 0, 64, 40), Vector2.zero);
-        map.keyMapList.Add(new FooterKeyMapData.FooterKeyMap { type = FooterKeyMapData.INPUT_TYPE.SUBMIT, xboxIcon = xbox, switchIcon = sw });
+        var pc = Sprite.Create(null, new Rect(0, 0, 32, 32), Vector2.zero);
+        map.keyMapList.Add(new FooterKeyMapData.FooterKeyMap { type = FooterKeyMapData.INPUT_TYPE.SUBMIT, pcIcon = pc, xboxIcon = xbox, switchIcon = sw });
         var go = new GameObject("SubmitIcon");
         go.SetActive(false);
         var rect = go.AddComponent<RectTransform>();
@@ -145,6 +146,8 @@ public class SaveLoadTests
         var image = go.GetComponent<UnityEngine.UI.Image>();
 
         go.SetActive(true);
+        Assert.Same(pc, image.sprite);
+        Gamepad.Connect();
         Assert.Same(xbox, image.sprite);
         Gamepad.current.SetLayout("SwitchProControllerHID");
         Assert.Same(sw, image.sprite);

@@ -15,7 +15,7 @@ public class SearchTests
         s.Manager.JoinSearchChara(ACTOR.SAKURAI, true, false);
         var ikoma = s.Chara(ACTOR.IKOMA);
         var kb = Keyboard.current;
-        var pad = Gamepad.current;
+        var pad = Gamepad.Connect();
         Assert.True(ikoma.CheckOperatable());
         Assert.Equal(0f, X(ikoma));
 
@@ -193,6 +193,7 @@ public class SearchTests
         s.Manager.SetCharaRunAwayMode(true);
 
         // Running away, even a half tilt runs at the run-away speed, 6 a second.
+        Gamepad.Connect();
         Gamepad.current.leftStick.Set(new Vector2(0.35f, 0f));
         Host.Step(60);
         Assert.InRange(X(ikoma), 5.86f, 6.01f);

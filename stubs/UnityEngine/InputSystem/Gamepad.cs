@@ -1,6 +1,7 @@
-// Stand-in for Unity's Input System: the gamepad. Gamepad.current is always there (an Xbox pad on
-// Windows, layout "XInputControllerWindows"; InputDevice.SetLayout changes it). The host presses a
-// button with Gamepad.current.buttonSouth.Press() and moves a stick with
+// Stand-in for Unity's Input System: the gamepad. Gamepad.current is null until the host connects
+// the pad with Gamepad.Connect() (an Xbox pad on Windows, layout "XInputControllerWindows";
+// InputDevice.SetLayout changes it); Host.Reset disconnects it. The host presses a button with
+// Gamepad.current.buttonSouth.Press() and moves a stick with
 // Gamepad.current.leftStick.Set(new Vector2(0, 1)). Control names follow the binding paths:
 // "buttonSouth" (also "a", "cross"), "buttonEast", "buttonWest", "buttonNorth", "start", "select",
 // "leftShoulder", "rightShoulder", "leftTrigger", "rightTrigger", "leftStickPress",
@@ -9,12 +10,30 @@ namespace UnityEngine.InputSystem
 {
     public class Gamepad : InputDevice
     {
-        static Gamepad s_Current;
+        static Gamepad s_Pad;
+        static bool s_Connected;
 
-        /// <summary>The gamepad; always present.</summary>
+        /// <summary>The gamepad that the host connected; null while there is none.</summary>
         public static Gamepad current
         {
-            get { return s_Current ?? (s_Current = new Gamepad()); }
+            get { return s_Connected ? pad : null; }
+        }
+
+        /// <summary>Host: connects the pad, which becomes Gamepad.current, and reports Added.</summary>
+        public static Gamepad Connect()
+        {
+            s_Connected = true;
+            InputSystem.NotifyDeviceChange(pad, InputDeviceChange.Added);
+            return pad;
+        }
+
+        internal static void Disconnect() { s_Connected = false; }
+
+        // The one pad, connected or not: "<Gamepad>/..." bindings resolve to it, so actions made
+        // before the pad is connected take its input once it is, as Unity's do.
+        internal static Gamepad pad
+        {
+            get { return s_Pad ?? (s_Pad = new Gamepad()); }
         }
 
         Gamepad() : base("XInputControllerWindows", "XInputControllerWindows")

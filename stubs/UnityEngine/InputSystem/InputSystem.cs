@@ -25,10 +25,10 @@ namespace UnityEngine.InputSystem
         /// <summary>Raised when a device is enabled, disabled or reconfigured.</summary>
         public static event Action<InputDevice, InputDeviceChange> onDeviceChange;
 
-        /// <summary>The devices: the keyboard, the mouse and the gamepad, always present.</summary>
+        /// <summary>The devices: the keyboard and the mouse, always present, and the gamepad once connected.</summary>
         public static IReadOnlyList<InputDevice> devices
         {
-            get { return new InputDevice[] { Keyboard.current, Mouse.current, Gamepad.current }; }
+            get { return Gamepad.current != null ? new InputDevice[] { Keyboard.current, Mouse.current, Gamepad.current } : new InputDevice[] { Keyboard.current, Mouse.current }; }
         }
 
         /// <summary>How many times Update() has run.</summary>
@@ -86,7 +86,7 @@ namespace UnityEngine.InputSystem
         {
             if (Is(layoutOrName, "Keyboard")) return Keyboard.current;
             if (Is(layoutOrName, "Mouse") || Is(layoutOrName, "Pointer")) return Mouse.current;
-            var gamepad = Gamepad.current;
+            var gamepad = Gamepad.pad;
             if (Is(layoutOrName, "Gamepad") || Is(layoutOrName, gamepad.layout) || Is(layoutOrName, gamepad.name)) return gamepad;
             return null;
         }
@@ -120,18 +120,20 @@ namespace UnityEngine.InputSystem
         }
 
         /// <summary>
-        /// Back to the start: drops queued input, releases every control, enables every device and
-        /// disables every action without raising anything. For the stand-in's host between runs.
+        /// Back to the start: drops queued input, releases every control, enables every device,
+        /// disconnects the gamepad and disables every action without raising anything. For the
+        /// stand-in's host between runs.
         /// </summary>
         internal static void Reset()
         {
             s_Queue.Clear();
             foreach (var action in s_EnabledActions.ToArray()) action.DisableSilently();
             s_EnabledActions.Clear();
-            foreach (var device in devices) {
+            foreach (var device in new InputDevice[] { Keyboard.current, Mouse.current, Gamepad.pad }) {
                 device.ResetState();
                 device.enabled = true;
             }
+            Gamepad.Disconnect();
             onDeviceChange = null;
         }
 
