@@ -11,12 +11,10 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -53,7 +51,6 @@ namespace UnityEngine
         }
 
         public static ILogger unityLogger { get; } = new Logger();
-        public static bool isDebugBuild => true;
 
         static void Write(LogType type, object message)
         {
@@ -66,14 +63,9 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
         public static void Assert(bool condition, object message = null) { if (!condition) Write(LogType.Assert, message); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, Switch = 32 }
@@ -83,15 +75,10 @@ namespace UnityEngine
     {
         static string persistent;
         public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
-        public static bool isFocused => true;
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
-        public static string version => "1.0";
-        public static string productName => "Game";
-        public static string dataPath => AppContext.BaseDirectory;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         /// <summary>A fresh temporary folder unless the host sets one.</summary>
         public static string persistentDataPath
@@ -103,23 +90,14 @@ namespace UnityEngine
             }
             set { persistent = value; Directory.CreateDirectory(value); PlayerPrefs.Reload(); }
         }
-        public static event Action quitting;
         public static void Quit()
         {
             Console.WriteLine("[Host] Application.Quit");
-            quitting?.Invoke();
             Host.IsQuit = true;
         }
-        public static void OpenURL(string url) { Console.WriteLine("[Host] OpenURL " + url); }
     }
 
     public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
-
-    public struct Resolution
-    {
-        public int width, height;
-        public int refreshRate;
-    }
 
     public static class Screen
     {
@@ -127,8 +105,6 @@ namespace UnityEngine
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
         public static void SetResolution(int w, int h, bool full)
         {
             width = w; height = h; fullScreen = full;
@@ -147,6 +123,5 @@ namespace UnityEngine
         public static Object Load(string path) { return Host.LoadResource(path); }
         public static T Load<T>(string path) where T : Object { return Host.LoadResource(path) as T; }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object asset) { }
     }
 }

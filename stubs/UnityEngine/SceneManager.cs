@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine.SceneManagement: loading a scene destroys what is not
 // DontDestroyOnLoad and runs the builder the host registered under that scene's name.
-using System;
-
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
@@ -9,26 +7,22 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded => true;
-        public bool IsValid() { return !string.IsNullOrEmpty(name); }
     }
 
     internal sealed class AsyncSceneLoad : AsyncOperation
     {
         internal string sceneName;
-        internal LoadSceneMode mode;
     }
 
     public static class SceneManager
     {
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return new Scene { name = Host.ActiveScene }; }
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadSceneAsync(sceneName, mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
-            var op = new AsyncSceneLoad { sceneName = sceneName, mode = mode };
+            var op = new AsyncSceneLoad { sceneName = sceneName };
             Host.pendingLoad = op;
             return op;
         }
@@ -41,7 +35,6 @@ namespace UnityEngine.SceneManagement
             Host.pendingLoad = null;
             Host.LoadSceneNow(op.sceneName);
             op.Complete();
-            sceneLoaded?.Invoke(GetActiveScene(), op.mode);
         }
     }
 }
