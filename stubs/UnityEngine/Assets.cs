@@ -17,12 +17,10 @@ namespace UnityEngine
         public FilterMode filterMode { get; set; }
     }
     public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { RGBA32 = 4, RGB24 = 3, ARGB32 = 5 }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         public void Apply() { }
     }
 
@@ -35,17 +33,6 @@ namespace UnityEngine
         {
             return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? string.Empty };
         }
-    }
-
-    public class TextAsset : Object
-    {
-        public string text { get; }
-        public TextAsset(string text) { this.text = text; }
-    }
-
-    public sealed class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; internal set; }
     }
 
     public sealed class AssetBundleRequest : AsyncOperation
@@ -62,28 +49,13 @@ namespace UnityEngine
             if (!Directory.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
             return new AssetBundle { folder = path, name = Path.GetFileName(path) };
         }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path)
-        {
-            var req = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) };
-            req.Complete();
-            return req;
-        }
 
-        public string[] GetAllAssetNames()
-        {
-            return Directory.GetFiles(folder, "*.json").Select(f => Path.GetFileNameWithoutExtension(f).ToLowerInvariant()).ToArray();
-        }
-        public bool Contains(string assetName) { return FindFile(assetName) != null; }
-        public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
-        public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(Object)); }
         public AssetBundleRequest LoadAssetAsync(string assetName, Type type)
         {
             var req = new AssetBundleRequest { asset = LoadAsset(assetName, type) };
             req.Complete();
             return req;
         }
-        public AssetBundleRequest LoadAssetAsync<T>(string assetName) { return LoadAssetAsync(assetName, typeof(T)); }
-        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
 
         string FindFile(string assetName)
         {
@@ -114,7 +86,6 @@ namespace UnityEngine
             var tex = new Texture2D((int)Number("width", 2), (int)Number("height", 2)) { name = stem };
             if (type == typeof(Sprite)) return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             if (type == typeof(GameObject)) return Host.LoadResource(stem) as GameObject ?? Host.Prefab(stem);
-            if (type == typeof(TextAsset)) return new TextAsset(json) { name = stem };
             return tex;
         }
     }

@@ -41,15 +41,6 @@ namespace AssetBundles.Manager
             return bundle;
         }
 
-        public static void UnloadAssetBundle(string bundle_name)
-        {
-            AssetBundle bundle;
-            if (loadedAssetBundles.TryGetValue(bundle_name, out bundle)) {
-                bundle.Unload(false);
-                loadedAssetBundles.Remove(bundle_name);
-            }
-        }
-
         public static AssetBundleLoadAssetOperation LoadAssetAsync(string bundle_name, string asset_name, Type type)
         {
             return new AssetBundleLoadAssetOperation(bundle_name, asset_name, type);
