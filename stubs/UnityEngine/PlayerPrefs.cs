@@ -30,15 +30,8 @@ namespace UnityEngine
             return Values.TryGetValue(key, out var e) && e.ValueKind == kind ? e.Deserialize<T>() : defaultValue;
         }
 
-        public static void SetInt(string key, int value) { Put(key, value); }
-        public static void SetFloat(string key, float value) { Put(key, value); }
         public static void SetString(string key, string value) { Put(key, value); }
-        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue, JsonValueKind.Number); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue, JsonValueKind.Number); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue, JsonValueKind.String); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
         public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
     }
 }
