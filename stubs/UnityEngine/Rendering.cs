@@ -1,6 +1,5 @@
 // Stand-in for the render pipeline's parts that the game sets (sorting groups, post-process volumes
-// and their effects, 2D lights), particle systems and assertions: nothing is drawn; values are kept.
-using System;
+// and their effects, 2D lights) and particle systems: nothing is drawn; values are kept.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -130,19 +129,5 @@ namespace UnityEngine.Experimental.Rendering.Universal
         public LightType lightType { get; set; } = LightType.Point;
         public float intensity { get; set; } = 1f;
         public float pointLightOuterRadius { get; set; } = 1f;
-    }
-}
-
-namespace UnityEngine.Assertions
-{
-    public class AssertionException : Exception
-    {
-        public AssertionException(string message) : base(message) { }
-    }
-
-    public static class Assert
-    {
-        public static void IsTrue(bool condition, string message = null) { if (!condition) throw new AssertionException(message ?? "Value was False"); }
-        public static void IsNotNull(object value, string message = null) { if (value == null || (value is Object o && o == null)) throw new AssertionException(message ?? "Value was Null"); }
     }
 }
