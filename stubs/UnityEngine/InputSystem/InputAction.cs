@@ -63,7 +63,6 @@ namespace UnityEngine.InputSystem
         bool m_NeedsInitialStateCheck;   // Value: enabled since the last update
         float m_Float;
         Vector2 m_Vector;
-        InputControl m_ActiveControl;
 
         public InputAction(string name = null, InputActionType type = InputActionType.Value, string binding = null)
         {
@@ -78,13 +77,6 @@ namespace UnityEngine.InputSystem
         public InputActionMap actionMap { get; internal set; }
         public bool enabled { get { return m_Enabled; } }
         public InputActionPhase phase { get { return m_Phase; } }
-        public IReadOnlyList<InputBinding> bindings { get { return m_Bindings; } }
-
-        /// <summary>The controls that the bindings resolved to.</summary>
-        public IReadOnlyList<InputControl> controls { get { return m_Controls; } }
-
-        /// <summary>The control that drives the action now, or null.</summary>
-        public InputControl activeControl { get { return m_Enabled ? m_ActiveControl : null; } }
 
         /// <summary>Whether the action's value is a Vector2 (bound to a stick, a vector or a 2DVector composite).</summary>
         internal bool isVector { get; private set; }
@@ -139,10 +131,8 @@ namespace UnityEngine.InputSystem
             if (m_Enabled) return;
             m_Enabled = true;
             m_Phase = InputActionPhase.Waiting;
-            InputControl control;
             float magnitude;
-            ReadCurrent(out m_Float, out m_Vector, out magnitude, out control);
-            m_ActiveControl = control;
+            ReadCurrent(out m_Float, out m_Vector, out magnitude);
             // A button held while the action is enabled does not count as a press; it has to be
             // released and pressed again.
             m_Actuated = type == InputActionType.Button && magnitude >= ButtonControl.DefaultPressPoint;
@@ -162,7 +152,7 @@ namespace UnityEngine.InputSystem
             if (inProgress) {
                 m_Float = 0f;
                 m_Vector = Vector2.zero;
-                Raise(canceled, InputActionPhase.Canceled, m_ActiveControl);
+                Raise(canceled, InputActionPhase.Canceled);
             }
         }
 
@@ -173,18 +163,6 @@ namespace UnityEngine.InputSystem
             m_NeedsInitialStateCheck = false;
             m_Actuated = false;
             InputSystem.RemoveEnabledAction(this);
-        }
-
-        /// <summary>The action's current value: a float (a button's 0..1) or a Vector2.</summary>
-        public TValue ReadValue<TValue>() where TValue : struct
-        {
-            if (!m_Enabled) return default(TValue);
-            return ConvertValue<TValue>(this, isVector, m_Float, m_Vector);
-        }
-
-        public bool IsPressed()
-        {
-            return m_Enabled && (isVector ? m_Vector.magnitude : Math.Abs(m_Float)) >= ButtonControl.DefaultPressPoint;
         }
 
         public override string ToString()
@@ -224,8 +202,7 @@ namespace UnityEngine.InputSystem
             float f;
             Vector2 v;
             float magnitude;
-            InputControl control;
-            ReadCurrent(out f, out v, out magnitude, out control);
+            ReadCurrent(out f, out v, out magnitude);
             bool changed = f != m_Float || v.x != m_Vector.x || v.y != m_Vector.y;
 
             switch (type) {
@@ -233,101 +210,97 @@ namespace UnityEngine.InputSystem
                     bool actuated = magnitude >= ButtonControl.DefaultPressPoint;
                     if (actuated && !m_Actuated) {
                         m_Actuated = true;
-                        Store(f, v, control);
-                        if (m_Phase == InputActionPhase.Waiting) StartAndPerform(control);
+                        Store(f, v);
+                        if (m_Phase == InputActionPhase.Waiting) StartAndPerform();
                     }
                     else if (!actuated && m_Actuated) {
                         m_Actuated = false;
-                        Store(f, v, control);
+                        Store(f, v);
                         if (m_Phase == InputActionPhase.Started || m_Phase == InputActionPhase.Performed) {
                             m_Phase = InputActionPhase.Waiting;
-                            Raise(canceled, InputActionPhase.Canceled, control);
+                            Raise(canceled, InputActionPhase.Canceled);
                         }
                     }
                     else {
-                        Store(f, v, control);
+                        Store(f, v);
                     }
                     break;
                 }
                 case InputActionType.Value: {
                     if (magnitude > 0f) {
                         if (m_Phase == InputActionPhase.Waiting) {
-                            Store(f, v, control);
-                            StartAndPerform(control);
+                            Store(f, v);
+                            StartAndPerform();
                         }
                         else if (changed) {
-                            Store(f, v, control);
+                            Store(f, v);
                             m_Phase = InputActionPhase.Performed;
-                            Raise(performed, InputActionPhase.Performed, control);
+                            Raise(performed, InputActionPhase.Performed);
                         }
                     }
                     else if (m_Phase == InputActionPhase.Started || m_Phase == InputActionPhase.Performed) {
-                        Store(0f, Vector2.zero, control);
+                        Store(0f, Vector2.zero);
                         m_Phase = InputActionPhase.Waiting;
-                        Raise(canceled, InputActionPhase.Canceled, control);
+                        Raise(canceled, InputActionPhase.Canceled);
                     }
                     else {
-                        Store(0f, Vector2.zero, control);
+                        Store(0f, Vector2.zero);
                     }
                     break;
                 }
                 case InputActionType.PassThrough: {
                     if (changed) {
-                        Store(f, v, control);
+                        Store(f, v);
                         m_Phase = InputActionPhase.Performed;
-                        Raise(performed, InputActionPhase.Performed, control);
+                        Raise(performed, InputActionPhase.Performed);
                     }
                     break;
                 }
             }
         }
 
-        void Store(float f, Vector2 v, InputControl control)
+        void Store(float f, Vector2 v)
         {
             m_Float = f;
             m_Vector = v;
-            m_ActiveControl = control;
         }
 
-        void StartAndPerform(InputControl control)
+        void StartAndPerform()
         {
             m_Phase = InputActionPhase.Started;
-            Raise(started, InputActionPhase.Started, control);
+            Raise(started, InputActionPhase.Started);
             // A callback may have disabled the action, or changed its phase by doing so.
             if (!m_Enabled || m_Phase != InputActionPhase.Started) return;
             m_Phase = InputActionPhase.Performed;
-            Raise(performed, InputActionPhase.Performed, control);
+            Raise(performed, InputActionPhase.Performed);
         }
 
-        void Raise(Action<CallbackContext> handler, InputActionPhase phase, InputControl control)
+        void Raise(Action<CallbackContext> handler, InputActionPhase phase)
         {
             if (handler == null) return;
             // As in Unity, an exception in one callback is reported and does not stop the others.
-            try { handler(new CallbackContext(this, phase, control, isVector, m_Float, m_Vector)); }
+            try { handler(new CallbackContext(this, phase, isVector, m_Float, m_Vector)); }
             catch (Exception e) { InputSystem.ReportException(e, this, phase); }
         }
 
         /// <summary>Reads the bound controls of enabled devices; the most actuated one wins.</summary>
-        void ReadCurrent(out float f, out Vector2 v, out float magnitude, out InputControl control)
+        void ReadCurrent(out float f, out Vector2 v, out float magnitude)
         {
             f = 0f;
             v = Vector2.zero;
             magnitude = 0f;
-            control = null;
             foreach (var entry in m_Entries) {
                 float ef = 0f;
                 Vector2 ev = Vector2.zero;
                 float em;
-                InputControl ec;
                 if (entry.isComposite) {
                     float up = PartValue(entry.up), down = PartValue(entry.down);
                     float left = PartValue(entry.left), right = PartValue(entry.right);
                     ev = InputSystem.MakeDigitalVector(up, down, left, right);
                     em = ev.magnitude;
-                    ec = Strongest(entry, up, down, left, right);
                 }
                 else {
-                    ec = entry.control;
+                    var ec = entry.control;
                     if (!ec.device.enabled) continue;
                     var vectorControl = ec as Vector2Control;
                     if (vectorControl != null) {
@@ -345,7 +318,6 @@ namespace UnityEngine.InputSystem
                     magnitude = em;
                     f = isVector ? em : ef;
                     v = ev;
-                    control = ec;
                 }
             }
             if (!isVector) v = Vector2.zero;
@@ -358,17 +330,6 @@ namespace UnityEngine.InputSystem
             return button.ReadValue();
         }
 
-        static InputControl Strongest(BoundEntry entry, float up, float down, float left, float right)
-        {
-            InputControl best = null;
-            float bestValue = 0f;
-            if (up > bestValue) { best = entry.up; bestValue = up; }
-            if (down > bestValue) { best = entry.down; bestValue = down; }
-            if (left > bestValue) { best = entry.left; bestValue = left; }
-            if (right > bestValue) { best = entry.right; }
-            return best;
-        }
-
         internal static TValue ConvertValue<TValue>(InputAction action, bool isVector, float f, Vector2 v) where TValue : struct
         {
             var type = typeof(TValue);
@@ -379,10 +340,6 @@ namespace UnityEngine.InputSystem
             if (type == typeof(float)) {
                 if (isVector) throw WrongType(action, type, "Vector2");
                 return (TValue)(object)f;
-            }
-            if (type == typeof(double)) {
-                if (isVector) throw WrongType(action, type, "Vector2");
-                return (TValue)(object)(double)f;
             }
             throw WrongType(action, type, isVector ? "Vector2" : "float");
         }
@@ -398,27 +355,22 @@ namespace UnityEngine.InputSystem
         {
             readonly InputAction m_Action;
             readonly InputActionPhase m_Phase;
-            readonly InputControl m_Control;
             readonly bool m_IsVector;
             readonly float m_Float;
             readonly Vector2 m_Vector;
 
-            internal CallbackContext(InputAction action, InputActionPhase phase, InputControl control, bool isVector, float f, Vector2 v)
+            internal CallbackContext(InputAction action, InputActionPhase phase, bool isVector, float f, Vector2 v)
             {
                 m_Action = action;
                 m_Phase = phase;
-                m_Control = control;
                 m_IsVector = isVector;
                 m_Float = f;
                 m_Vector = v;
             }
 
-            public InputAction action { get { return m_Action; } }
-            public InputControl control { get { return m_Control; } }
-            public InputActionPhase phase { get { return m_Action != null ? m_Phase : InputActionPhase.Disabled; } }
-            public bool started { get { return phase == InputActionPhase.Started; } }
-            public bool performed { get { return phase == InputActionPhase.Performed; } }
-            public bool canceled { get { return phase == InputActionPhase.Canceled; } }
+            public bool started { get { return m_Phase == InputActionPhase.Started; } }
+            public bool performed { get { return m_Phase == InputActionPhase.Performed; } }
+            public bool canceled { get { return m_Phase == InputActionPhase.Canceled; } }
 
             /// <summary>A float (a button's 0 or 1) or a Vector2 (a stick or a composite).</summary>
             public TValue ReadValue<TValue>() where TValue : struct
@@ -427,24 +379,12 @@ namespace UnityEngine.InputSystem
                 return ConvertValue<TValue>(m_Action, m_IsVector, m_Float, m_Vector);
             }
 
-            public object ReadValueAsObject()
-            {
-                if (m_Action == null) return null;
-                return m_IsVector ? (object)m_Vector : m_Float;
-            }
-
             /// <summary>Whether the value is past the button press point (0.5).</summary>
             public bool ReadValueAsButton()
             {
                 if (m_Action == null) return false;
                 float magnitude = m_IsVector ? m_Vector.magnitude : Math.Abs(m_Float);
                 return magnitude >= ButtonControl.DefaultPressPoint;
-            }
-
-            public override string ToString()
-            {
-                return "{ action=" + (m_Action != null ? m_Action.ToString() : "<null>") + " phase=" + phase
-                    + " control=" + (m_Control != null ? m_Control.path : "<null>") + " value=" + ReadValueAsObject() + " }";
             }
         }
     }

@@ -31,9 +31,6 @@ namespace UnityEngine.InputSystem
             get { return new InputDevice[] { Keyboard.current, Mouse.current, Gamepad.current }; }
         }
 
-        /// <summary>How many times Update() has run.</summary>
-        public static int updateCount { get; private set; }
-
         public static void EnableDevice(InputDevice device)
         {
             if (device == null) throw new ArgumentNullException(nameof(device));
@@ -48,12 +45,6 @@ namespace UnityEngine.InputSystem
             if (!device.enabled) return;
             device.enabled = false;
             NotifyDeviceChange(device, InputDeviceChange.Disabled);
-        }
-
-        /// <summary>The actions that are enabled now.</summary>
-        public static List<InputAction> ListEnabledActions()
-        {
-            return new List<InputAction>(s_EnabledActions);
         }
 
         /// <summary>
@@ -99,8 +90,6 @@ namespace UnityEngine.InputSystem
         // Called by the stand-in engine each frame, before the game's scripts update.
         internal static void Update()
         {
-            updateCount++;
-
             // Value actions enabled since the last update start from their controls' current state.
             foreach (var action in s_EnabledActions.ToArray()) {
                 if (action.enabled) action.InitialStateCheck();
