@@ -40,7 +40,6 @@ namespace UnityEngine
         sealed class Data
         {
             public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-            public readonly Dictionary<string, int> ints = new Dictionary<string, int>();
             public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
             public readonly Dictionary<string, StateDef> states = new Dictionary<string, StateDef>();
             public readonly Dictionary<int, Layer> layers = new Dictionary<int, Layer>();
@@ -80,9 +79,6 @@ namespace UnityEngine
         // ---- parameters ----
         public void SetFloat(string name, float value) { D.floats[name] = value; }
         public float GetFloat(string name) { return D.floats.TryGetValue(name, out var v) ? v : 0f; }
-        public void SetInteger(string name, int value) { D.ints[name] = value; }
-        public int GetInteger(string name) { return D.ints.TryGetValue(name, out var v) ? v : 0; }
-        public void SetBool(string name, bool value) { D.bools[name] = value; }
         public bool GetBool(string name) { return D.bools.TryGetValue(name, out var v) && v; }
         /// <summary>A trigger stays set until ResetTrigger (no transitions consume it here); GetBool reads it.</summary>
         public void SetTrigger(string name) { D.bools[name] = true; }
@@ -163,7 +159,6 @@ namespace UnityEngine
         void CopyFrom(Data old)
         {
             foreach (var p in old.floats) data.floats[p.Key] = p.Value;
-            foreach (var p in old.ints) data.ints[p.Key] = p.Value;
             foreach (var p in old.bools) data.bools[p.Key] = p.Value;
             foreach (var p in old.weights) data.weights[p.Key] = p.Value;
             var clones = new Dictionary<StateMachineBehaviour, StateMachineBehaviour>();

@@ -102,7 +102,6 @@ namespace UnityEngine
         public bool CompareTag(string t) { return tag == t; }
         public void SendMessage(string methodName, object value = null) { Host.Send(this, methodName, value); }
         public static GameObject Find(string name) { return Host.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
-        public static GameObject FindWithTag(string tag) { return Host.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 

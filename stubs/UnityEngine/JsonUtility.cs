@@ -15,14 +15,12 @@ namespace UnityEngine
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             Type t = obj.GetType();
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsArray || ElementType(t) != null) return "{}";
-            var w = new Writer(prettyPrint);
+            var w = new Writer();
             w.Obj(obj, t, 0);
             return w.ToString();
         }
@@ -118,33 +116,24 @@ namespace UnityEngine
         sealed class Writer
         {
             readonly StringBuilder sb = new StringBuilder();
-            readonly bool pretty;
-            int indent;
 
-            public Writer(bool pretty) { this.pretty = pretty; }
             public override string ToString() { return sb.ToString(); }
-
-            void NewLine() { if (pretty) sb.Append('\n').Append(' ', indent * 4); }
 
             // A null object is written with default field values, as Unity never writes null.
             public void Obj(object o, Type t, int depth)
             {
                 sb.Append('{');
-                indent++;
                 bool first = true;
                 foreach (FieldInfo f in Fields(t))
                 {
                     if (depth >= MaxDepth && IsDeep(f.FieldType)) continue;
                     if (!first) sb.Append(',');
                     first = false;
-                    NewLine();
                     Str(f.Name);
-                    sb.Append(pretty ? ": " : ":");
+                    sb.Append(':');
                     object v = o != null ? f.GetValue(o) : f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null;
                     Value(v, f.FieldType, depth);
                 }
-                indent--;
-                if (!first) NewLine();
                 sb.Append('}');
             }
 
@@ -154,17 +143,13 @@ namespace UnityEngine
                 if (et != null)
                 {
                     sb.Append('[');
-                    indent++;
                     int n = 0;
                     if (v != null)
                         foreach (object e in (IEnumerable)v)
                         {
                             if (n++ > 0) sb.Append(',');
-                            NewLine();
                             Value(e ?? (et.IsValueType ? Activator.CreateInstance(et) : null), et, depth);
                         }
-                    indent--;
-                    if (n > 0) NewLine();
                     sb.Append(']');
                 }
                 else if (t == typeof(string)) Str((string)v ?? "");

@@ -30,8 +30,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue { get => Mathf.InverseLerp(minValue, maxValue, value); set => this.value = Mathf.Lerp(minValue, maxValue, value); }
-        public void SetValueWithoutNotify(float v) { current = Mathf.Clamp(v, minValue, maxValue); }
     }
 }
 
