@@ -9,12 +9,10 @@ namespace Cymemex.Switch
     /// </summary>
     public class SaveData
     {
-        private Account account;
         private readonly Dictionary<string, string> jsonList = new Dictionary<string, string>();
 
         public void Initialize(Account user_account)
         {
-            account = user_account;
             jsonList.Clear();
         }
 
