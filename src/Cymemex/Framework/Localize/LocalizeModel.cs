@@ -50,17 +50,10 @@ namespace Cymemex.Framework.Localize
         /// <param name="settings">ローカライズ設定</param>
         public LocalizeModel(Entity_LocalizeData data, LocalizeSettings settings) : this()
         {
-            if (settings != null)
-            {
-                defaultLanguage = settings.defaultLanguage;
-            }
-            if (data == null)
-            {
-                return;
-            }
+            defaultLanguage = settings.defaultLanguage;
             foreach (var sheet in data.sheets)
             {
-                if (sheet == null || string.IsNullOrEmpty(sheet.name) || labelTable.ContainsKey(sheet.name))
+                if (string.IsNullOrEmpty(sheet.name) || labelTable.ContainsKey(sheet.name))
                 {
                     continue;
                 }
@@ -91,13 +84,9 @@ namespace Cymemex.Framework.Localize
         /// <returns>その言語のテキスト。見つからない場合はラベル</returns>
         public string GetText(string sheet_name, string label, Language language)
         {
-            if (label == null)
-            {
-                return string.Empty;
-            }
             Dictionary<string, Entity_LocalizeData.Param> sheet;
             Entity_LocalizeData.Param param;
-            if (sheet_name != null && labelTable.TryGetValue(sheet_name, out sheet) && sheet.TryGetValue(label, out param))
+            if (labelTable.TryGetValue(sheet_name, out sheet) && sheet.TryGetValue(label, out param))
             {
                 return SelectText(param, language, label);
             }
@@ -115,7 +104,7 @@ namespace Cymemex.Framework.Localize
         {
             Dictionary<int, Entity_LocalizeData.Param> sheet;
             Entity_LocalizeData.Param param;
-            if (sheet_name != null && idTable.TryGetValue(sheet_name, out sheet) && sheet.TryGetValue(id, out param))
+            if (idTable.TryGetValue(sheet_name, out sheet) && sheet.TryGetValue(id, out param))
             {
                 return SelectText(param, language, id.ToString());
             }
