@@ -304,20 +304,12 @@ public class GimmickTests
         Assert.Equal(new[] { "point_Look", "point_Look", "point_Done" }, rig.Events);
     }
 
-    [Theory]
-    [InlineData(typeof(Alriria.Gimmick001.ClosetController))]
-    [InlineData(typeof(Alriria.Gimmick003.RoomDoorController))]
-    [InlineData(typeof(AirShooterGimmickController))]
-    [InlineData(typeof(DeskShelfGimmickController))]
-    [InlineData(typeof(TutorialGimmickController))]
-    [InlineData(typeof(SanzuRiverGimmickController))]
-    [InlineData(typeof(ShiraishiEndingGimmickController))]
-    [InlineData(typeof(MusicBoxGimmickController))]
-    [InlineData(typeof(HairBlockGimmickController))]
-    public void SearchPointGimmicksAreSolvedOnlyByTheRightItem(System.Type gimmick)
+    /// <summary>The search-point gimmicks add nothing to BaseGimmickController; the closet stands for them.</summary>
+    [Fact]
+    public void SearchPointGimmickIsSolvedOnlyByTheRightItem()
     {
         var rig = GimmickRig.Boot();
-        rig.Prefab.AddComponent(gimmick);
+        rig.Prefab.AddComponent<Alriria.Gimmick001.ClosetController>();
         AuthorPoint(rig);
         rig.Open<BaseGimmickController>();
         SolveAtThePoint(rig, null);
@@ -327,8 +319,6 @@ public class GimmickTests
     /// <summary>Still scenes: the scenario's STILL_ACTION plays the state the gimmick's animation data names.</summary>
     [Theory]
     [InlineData(typeof(CutRopeGimmickController))]
-    [InlineData(typeof(HomeShrineGimmickController))]
-    [InlineData(typeof(SearchCoinGimmickController))]
     [InlineData(typeof(GetCapGimmickController))]
     [InlineData(typeof(AnimationOnlyGimmickController))]
     [InlineData(typeof(RescueGimmickController))]

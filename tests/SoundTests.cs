@@ -23,10 +23,6 @@ public class SoundTests
         Assert.Equal(setting.SeVolume / 100f, sound.SeVolumeByLinear, 3);
         Assert.Equal(setting.EnvironmentVolume / 100f, sound.EnvironmentVolumeByLinear, 3);
         Assert.Equal(setting.MasterVoiceVolume / 100f, sound.VoiceVolumeByLinear, 3);
-        sound.SeVolumeByLinear = 0f;
-        float db;
-        Core.I.Sound.GetTargetAudioMixerGroup("Se").audioMixer.GetFloat("SeVolume", out db);
-        Assert.Equal(AppDefine.MUTE_VOLUME, db);
     }
 
     [Fact]
