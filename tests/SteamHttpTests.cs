@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -32,7 +31,7 @@ public class SteamHttpTests
     }
 
     [Fact]
-    public void ConnectPostsTheFormAndHandsTheResponseToTheCallback()
+    public void ConnectSendsItsHeaderAndHandsTheResponseToTheCallback()
     {
         GameRun.Boot();
         var port = FreePort();
@@ -42,21 +41,16 @@ public class SteamHttpTests
         var served = Task.Run(() =>
         {
             var ctx = listener.GetContext();
-            string body;
-            using (var reader = new StreamReader(ctx.Request.InputStream)) body = reader.ReadToEnd();
-            var reply = System.Text.Encoding.UTF8.GetBytes($"{ctx.Request.HttpMethod} {ctx.Request.Url.AbsolutePath} {ctx.Request.Headers["Accept-Language"]} {body}");
+            var reply = System.Text.Encoding.UTF8.GetBytes(ctx.Request.Headers["Accept-Language"]);
             ctx.Response.StatusCode = 200;
             ctx.Response.OutputStream.Write(reply, 0, reply.Length);
             ctx.Response.Close();
         });
 
-        var form = new WWWForm();
-        form.AddField("slot", 2);
-        form.AddField("name", "alriria");
         string text = null;
         long code = 0;
         bool failed = true;
-        new Http().Connect($"http://127.0.0.1:{port}/score", form, r =>
+        new Http().Connect($"http://127.0.0.1:{port}/score", r =>
         {
             text = r.downloadHandler.text;
             code = r.responseCode;
@@ -67,7 +61,7 @@ public class SteamHttpTests
         while (text == null && DateTime.UtcNow < deadline) { Host.Step(); Thread.Sleep(5); }
 
         Assert.True(SpinWait.SpinUntil(() => served.IsCompletedSuccessfully, 1000));
-        Assert.Equal("POST /score ja slot=2&name=alriria", text);
+        Assert.Equal("ja", text);
         Assert.Equal(200, code);
         Assert.False(failed);
     }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest and UnityEngine.WWWForm: requests are sent for
-// real through HttpClient (form fields url-encoded); the operation completes when the response arrives.
+// real through HttpClient (nothing adds a field to a form, so the body is empty); the operation
+// completes when the response arrives.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -10,10 +11,6 @@ namespace UnityEngine
 {
     public class WWWForm
     {
-        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-        public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
     }
 }
 
@@ -41,7 +38,6 @@ namespace UnityEngine.Networking
         static readonly HttpClient client = new HttpClient();
 
         readonly object gate = new object();
-        readonly WWWForm form;
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
         long code;
@@ -55,24 +51,20 @@ namespace UnityEngine.Networking
         public bool isNetworkError { get { lock (gate) return networkFailed; } }
         public bool isHttpError { get { lock (gate) return code >= 400; } }
 
-        UnityWebRequest(string url, WWWForm form)
+        UnityWebRequest(string url)
         {
             this.url = url;
-            this.form = form;
             downloadHandler = new DownloadHandler(gate);
         }
 
-        public static UnityWebRequest Post(string uri, WWWForm formData) { return new UnityWebRequest(uri, formData); }
+        public static UnityWebRequest Post(string uri, WWWForm formData) { return new UnityWebRequest(uri); }
 
         public void SetRequestHeader(string name, string value) { requestHeaders[name] = value; }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation();
-            var message = new HttpRequestMessage(HttpMethod.Post, url)
-            {
-                Content = new FormUrlEncodedContent(form != null ? form.fields : new List<KeyValuePair<string, string>>())
-            };
+            var message = new HttpRequestMessage(HttpMethod.Post, url);
             foreach (var h in requestHeaders) message.Headers.TryAddWithoutValidation(h.Key, h.Value);
             _ = Send(message, op);
             return op;
