@@ -62,7 +62,7 @@ namespace Alriria
                         setting.AutoPlayTextSpeed = (int)elem.GetSliderValue();
                         break;
                     case SettingElementBase.ELEMENT_TYPE.T_TEXT_SKIP:
-                        // Off is always saved as ALREADY_READ, so a skip type other than these two
+                        // Off is always saved as ONLY_ALREADY, so a skip type other than these two
                         // is replaced once the page is left.
                         setting.SkipType = elem.GetOnOff() ? AppDefine.SkipType.ALL : AppDefine.SkipType.ONLY_ALREADY;
                         break;

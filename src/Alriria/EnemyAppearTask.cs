@@ -155,7 +155,7 @@ namespace Alriria
 		{
 			PoseData pose_data = CONVERT_TO_POSE_NAME_FROM_CALLER[callFrom];
 			// The key is the target side set through SetIsTargetInTheLeftOrRight; it defaults to
-			// false, which is the right side. LOOK and NECK_DROP map to string.Empty.
+			// false, which is the right side. LOOKINTO and NECK_DROP map to string.Empty.
 			motionCtrl.PlayMotionFromPoseName(pose_data.finishPoseNames[isTargetLeft], complete_callback);
 		}
 
