@@ -25,12 +25,6 @@ namespace UnityEngine.InputSystem
         /// <summary>Raised when a device is enabled, disabled or reconfigured.</summary>
         public static event Action<InputDevice, InputDeviceChange> onDeviceChange;
 
-        /// <summary>The devices: the keyboard and the mouse, always present, and the gamepad once connected.</summary>
-        public static IReadOnlyList<InputDevice> devices
-        {
-            get { return Gamepad.current != null ? new InputDevice[] { Keyboard.current, Mouse.current, Gamepad.current } : new InputDevice[] { Keyboard.current, Mouse.current }; }
-        }
-
         public static void EnableDevice(InputDevice device)
         {
             if (device == null) throw new ArgumentNullException(nameof(device));
