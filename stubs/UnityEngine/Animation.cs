@@ -121,11 +121,6 @@ namespace UnityEngine
             if (name == null) { Debug.LogWarning($"Animator.Play: state hash {stateNameHash} not found"); return; }
             Play(name, layer, normalizedTime);
         }
-        /// <summary>No blending: the state is played from the offset (seconds are not modelled apart from that).</summary>
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            Play(stateName, layer, normalizedTimeOffset);
-        }
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
         {
             var def = Def(stateName);
@@ -217,8 +212,9 @@ namespace UnityEngine
     }
 }
 
+// The game's files import UnityEngine.Animations and call nothing from it; a namespace of another
+// assembly is seen only through a type in it, and the one here is internal.
 namespace UnityEngine.Animations
 {
-    /// <summary>Axes as the animation constraints name them.</summary>
-    [Flags] public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
+    class Namespace { }
 }

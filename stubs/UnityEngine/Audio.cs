@@ -27,8 +27,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
         public float time { get; set; }
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         public bool isPlaying => (playing && !paused) || oneShots.Count > 0;
@@ -78,7 +76,6 @@ namespace UnityEngine.Audio
         public AudioMixer(string name) { this.name = name; }
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return parameters.TryGetValue(name, out value); }
-        public bool ClearFloat(string name) { return parameters.Remove(name); }
     }
 
     public class AudioMixerGroup : Object

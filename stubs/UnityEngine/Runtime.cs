@@ -76,7 +76,6 @@ namespace UnityEngine
         static string persistent;
         public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
         public static bool isPlaying => true;
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");

@@ -59,10 +59,6 @@ namespace UnityEngine.InputSystem
         public ButtonControl buttonEast { get; }
         public ButtonControl buttonWest { get; }
         public ButtonControl buttonNorth { get; }
-        public ButtonControl aButton { get { return buttonSouth; } }
-        public ButtonControl bButton { get { return buttonEast; } }
-        public ButtonControl xButton { get { return buttonWest; } }
-        public ButtonControl yButton { get { return buttonNorth; } }
         public ButtonControl startButton { get; }
         public ButtonControl selectButton { get; }
         public ButtonControl leftShoulder { get; }

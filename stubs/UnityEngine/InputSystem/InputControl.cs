@@ -23,8 +23,6 @@ namespace UnityEngine.InputSystem
         public string name { get; }
         public InputDevice device { get; }
         public InputControl parent { get; }
-        public IReadOnlyList<InputControl> children { get { return m_Children; } }
-        public IReadOnlyList<string> aliases { get { return m_Aliases; } }
 
         /// <summary>"/Keyboard/enter", "/Gamepad/dpad/up".</summary>
         public string path
@@ -76,7 +74,6 @@ namespace UnityEngine.InputSystem
             : base(device, name, parent) { }
 
         public float ReadValue() { return m_Value; }
-        public bool isPressed { get { return m_Value >= DefaultPressPoint; } }
         public override object ReadValueAsObject() { return m_Value; }
         public override float EvaluateMagnitude() { return System.Math.Abs(m_Value); }
 

@@ -23,7 +23,6 @@ namespace UnityEngine.InputSystem
     public abstract class InputDevice
     {
         readonly List<InputControl> m_Controls = new List<InputControl>();
-        readonly List<InputControl> m_AllControls = new List<InputControl>();
         readonly string m_DefaultLayout;
 
         protected InputDevice(string name, string layout)
@@ -42,9 +41,6 @@ namespace UnityEngine.InputSystem
 
         /// <summary>False after InputSystem.DisableDevice: its input is then dropped.</summary>
         public bool enabled { get; internal set; }
-
-        /// <summary>The device's controls, children included.</summary>
-        public IReadOnlyList<InputControl> allControls { get { return m_AllControls; } }
 
         /// <summary>The control at a path relative to the device: "enter", "dpad/up"; null if none.</summary>
         public InputControl this[string path] { get { return TryGetChildControl(path); } }
@@ -81,15 +77,8 @@ namespace UnityEngine.InputSystem
         protected TControl AddControl<TControl>(TControl control, params string[] aliases) where TControl : InputControl
         {
             m_Controls.Add(control);
-            Register(control);
             foreach (var alias in aliases) control.AddAlias(alias);
             return control;
-        }
-
-        void Register(InputControl control)
-        {
-            m_AllControls.Add(control);
-            foreach (var child in control.children) Register(child);
         }
 
         internal void ResetState()

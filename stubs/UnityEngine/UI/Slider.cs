@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI components (UnityEngine.UI, UnityEngine.EventSystems, CanvasGroup):
+// Stand-in for Unity's UI components (UnityEngine.UI, CanvasGroup) and the UnityEngine.EventSystems namespace:
 // nothing is drawn; components keep their values and raise their events.
 using UnityEngine.Events;
 
@@ -33,14 +33,11 @@ namespace UnityEngine.UI
     }
 }
 
+// The game's files import UnityEngine.EventSystems and call nothing from it; a namespace of another
+// assembly is seen only through a type in it, and the one here is internal.
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : Behaviour
-    {
-        public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-    }
+    class Namespace { }
 }
 
 namespace UnityEngine
@@ -50,6 +47,5 @@ namespace UnityEngine
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
         public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 }
