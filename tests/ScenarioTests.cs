@@ -132,6 +132,19 @@ public class ScenarioTests
     }
 
     [Fact]
+    public void ACharacterShownAgainWhileFadingOutStaysShown()
+    {
+        Scenario.NewGame();
+        var chara = InGameScene.Find<AdvPortraitController>().GetComponentInChildren<AdvCharaController>(true);
+        chara.Hide(0.5f);
+        Host.Step(10);
+        chara.Show(0f);
+        Host.Step(60);
+        Assert.True(chara.gameObject.activeSelf);
+        Assert.Equal(Color.white, chara.GetComponentInChildren<SpriteRenderer>(true).color);
+    }
+
+    [Fact]
     public void AutoModeMovesOnAfterTheVoiceAndItsIntervalAndSubmitEndsIt()
     {
         Scenario.NewGame();

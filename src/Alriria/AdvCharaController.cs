@@ -48,6 +48,9 @@ namespace Alriria {
         //表示アニメーション中かどうか
         private bool isShowing = false;
 
+        //非表示アニメーション
+        private Sequence hideSequence = null;
+
         //ポーズ中かどうか
         private bool isPausing = false;
         
@@ -102,6 +105,8 @@ namespace Alriria {
             }
 
             this.transform.DOKill();
+            DOTween.Kill(this);
+            this.isShowing = false;
             // Color is reset to white before the sprites are blacked out, so a later Show fades
             // back to the untinted color.
             this.currentColor = Color.white;
@@ -148,14 +153,18 @@ namespace Alriria {
             //待機ポーズ
             this.sortingGroup.sortingOrder = SORTING_ORDER_ACTIVE;
             // Show always forces the active sorting order, the idle pose and the neutral face,
-            // even when the character is already visible. A visible character only resets its pose
-            // and face and is not faded again.
+            // even when the character is already visible. A visible character resets its pose
+            // and face and is repainted at full brightness without fading again.
             this.animatorCtrl.SetPose("待機");
             
             //真顔
             this.ChangeFacial(Chara_ADV_01Define.FACIAL_STATE.Facial00.ToString(), GameDefine.SHOE_TYPE.NONE, false, false);
 
             //表示放出
+            if (this.hideSequence != null && this.hideSequence.IsActive()) {
+                this.hideSequence.Kill();
+                this.isVisibled = false;
+            }
             if (this.isVisibled == false) {
                 this.isVisibled = true;
                 if (duration > 0f) {
@@ -166,7 +175,7 @@ namespace Alriria {
                     // currentColor over duration. For example, a duration of 0.5 takes 0.6 seconds
                     // in all.
                     this.ChangeSpritesColor(0f, 0f, 0f, 0f);
-                    DOTween.Sequence()
+                    DOTween.Sequence().SetTarget(this)
                         .Append(DOVirtual.Float(0f, 1f, APLHA_CHANGE_DURATION,(float value) => {
                             this.ChangeSpritesColor(0f, 0f, 0f, value);
                         }))
@@ -185,6 +194,9 @@ namespace Alriria {
                     this.ChangeSpritesColor(this.currentColor.r, this.currentColor.g,  this.currentColor.b, 1f);
                 }
             }
+            else if (this.isShowing == false) {
+                this.ChangeSpritesColor(this.currentColor.r, this.currentColor.g,  this.currentColor.b, 1f);
+            }
         }
 
         /// <summary>
@@ -201,7 +213,7 @@ namespace Alriria {
                 // half brightness, so it fades from 0.5, which avoids a jump to full brightness.
                 float begin_val = this.sortingGroup.sortingOrder == SORTING_ORDER_ACTIVE ? 1f : 0.5f;
                 
-                DOTween.Sequence()
+                this.hideSequence = DOTween.Sequence().SetTarget(this)
                     .Append(DOVirtual.Float(begin_val, 0f, duration,(float value) => {
                          this.ChangeSpritesColor(value * this.currentColor.r, value * this.currentColor.g,value * this.currentColor.b, 1f);
                     }))

@@ -193,6 +193,14 @@ namespace DG.Tweening
             return Make(() => getter(), v => setter(v), endValue, duration, null, (a, b, e) => (int)Math.Round(a + (b - a) * e), (a, b) => a + b);
         }
 
+        /// <summary>Kills the tweens whose target is the given object; returns how many.</summary>
+        public static int Kill(object target, bool complete = false)
+        {
+            var mine = tweens.FindAll(t => ReferenceEquals(t.target, target));
+            foreach (var t in mine) t.Kill(complete);
+            return mine.Count;
+        }
+
         public static int KillAll(bool complete = false)
         {
             var all = tweens.ToArray();
@@ -250,6 +258,7 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
@@ -321,12 +330,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Kills the tweens whose target is this component; returns how many.</summary>
-        public static int DOKill(this Component target, bool complete = false)
-        {
-            var mine = DOTween.tweens.FindAll(t => ReferenceEquals(t.target, target));
-            foreach (var t in mine) t.Kill(complete);
-            return mine.Count;
-        }
+        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
 
         /// <summary>Pauses the playing tweens whose target is this component and plays the paused ones; returns how many.</summary>
         public static int DOTogglePause(this Component target)
