@@ -217,6 +217,12 @@ namespace Alriria {
 		} // CursorController::SetActiveItemIcon()
 
 		public void ResetClickableTargets() {
+			if( focusTarget != null ) {
+				focusTarget.GetComponentInParent<IActivatable>()?.Focus( false );
+				tappableCursorImg.enabled = false;
+				itemGrabCursorImg.enabled = isUseItemMode;
+				cursorImg.enabled = !isUseItemMode;
+			}
 			focusTarget = null;
 		}
 
