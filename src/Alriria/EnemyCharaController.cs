@@ -1107,6 +1107,7 @@ namespace Alriria
         private void StartSearch()
         {
             Debug.Log("プレイヤー捜索モード開始.");
+            AbortTaskCoroutine();
 
             // プレイヤー押し出し用のコライダを無効に.
             playerPushCollider.enabled = false;
@@ -1175,10 +1176,10 @@ namespace Alriria
                 });
 
                 // 終了待ち
-                yield return new WaitUntil(() =>
+                while (is_finish == false)
                 {
-                    return is_finish;
-                });
+                    yield return null;
+                }
                 // プレイヤーと同じマップにいるので完了
                 yield break;
             }
@@ -1197,10 +1198,10 @@ namespace Alriria
             });
 
             // 移動モーション開始まで待機
-            yield return new WaitUntil(() =>
+            while (is_start == false)
             {
-                return is_start;
-            });
+                yield return null;
+            }
 
             Debug.Log("2b: <color=red>座標更新</color>");
             UpdatePositionToPlayerPosition();
@@ -1213,10 +1214,10 @@ namespace Alriria
             });
 
             // フェード終了まで待機
-            yield return new WaitUntil(() =>
+            while (is_fade_finish == false)
             {
-                return is_fade_finish;
-            });
+                yield return null;
+            }
 
             Debug.Log($"4b: <color=red>マップ移動完了：{currentState}</color>");
 
