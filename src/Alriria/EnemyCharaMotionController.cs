@@ -134,8 +134,7 @@ namespace Alriria
 				layerIdx = layer_idx;
 				callback = complete_callback;
 				// The name is tried against the first enum and then the second. If it is in
-				// neither, stateId keeps its previous value, so a later finish of that older state
-				// can fire the new callback.
+				// neither, stateId is reset to -1, so no finishing state fires the new callback.
 				if (System.Enum.IsDefined(typeof(Chara_Search_04_01Define.BASE_LAYER_STATE), state_name))
 				{
 					Chara_Search_04_01Define.BASE_LAYER_STATE enum_type;
@@ -150,6 +149,10 @@ namespace Alriria
 					System.Enum.TryParse<Chara_Search_04_02Define.BASE_LAYER_STATE>(state_name, out enum_type);
 					stateId = (int)enum_type;
 				}
+				else
+				{
+					stateId = -1;
+				}
 			}
 			/// <summary>
 			/// コールバック実行
@@ -161,9 +164,10 @@ namespace Alriria
 				// 登録情報と一致していたらコールバック実行
 				if (layerIdx == layer_idx && stateId == state_id)
 				{
-					// The callback is not cleared after it runs, so a second finish of the same
-					// state calls it again.
-					callback?.Invoke();
+					// The callback is cleared before it runs, so it fires at most once per SetUp.
+					var finished_callback = callback;
+					callback = null;
+					finished_callback?.Invoke();
 				}
 			}
 		}
