@@ -485,9 +485,9 @@ namespace Alriria
                         loaded_list.Add(param.ID);
                     }
                     // The batch is flushed every SCENARIO_DATA_LOAD_GROUP_NUM counted rows or on
-                    // the sheet's last row; only the counter of non-adult rows advances, so
-                    // skipped rows do not shift the grouping.
-                    if(data_count % SCENARIO_DATA_LOAD_GROUP_NUM == 0 || i == i_max - 1)
+                    // the sheet's last row that is not adult; only the counter of non-adult rows
+                    // advances, so skipped rows do not shift the grouping.
+                    if(data_count % SCENARIO_DATA_LOAD_GROUP_NUM == 0 || scenario_sheet.FindIndex(i + 1, x => !x.IS_ADULT) < 0)
                     {
                         yield return loader;
                         foreach(var id in loaded_list)
@@ -675,7 +675,7 @@ namespace Alriria
                     // Map thumbnails are matched by the map's own label against the thumbnail
                     // sheet, so a thumbnail row must share the map's label to be picked up.
                     var find_thumbnail = tmp_ThumbnailList.FirstOrDefault(x => x.Value.label.Equals(param.LABEL));
-                    mapList[mapList.Count - 1].thumbnail = find_thumbnail.Value.sprite;
+                    mapList[mapList.Count - 1].thumbnail = find_thumbnail.Value?.sprite;
                 }
             }
 
