@@ -31,25 +31,31 @@ namespace Alriria
                 Debug.Log($"ワンショットアニメコールバック設定: layer_idx = {layer_idx}, state_name = {state_name}");
                 this.layerIdx = layer_idx;
                 this.callback = complete_callback;
-                // When the name is not defined in the checked enum, the state id is left
-                // unchanged, but the callback is still replaced.
+                // When the name is not defined in the checked enum, the state id is reset to -1,
+                // so no finishing state fires the new callback.
                 if (Enum.IsDefined(typeof(Search_Chara_06_01Define.BASE_LAYER_STATE), state_name))
                 {
-                    Chara_Search_04_01Define.BASE_LAYER_STATE tmp;
+                    Search_Chara_06_01Define.BASE_LAYER_STATE tmp;
                     Enum.TryParse(state_name, out tmp);
                     this.stateId = (int)tmp;
+                }
+                else
+                {
+                    this.stateId = -1;
                 }
             }
 
             /// <summary>
-            /// Fires only when both the layer and the state id match. The callback is not cleared,
-            /// so it can fire again on a later matching finish.
+            /// Fires only when both the layer and the state id match. The callback is cleared
+            /// before it is invoked, so it fires at most once per SetUp.
             /// </summary>
             public void ProcCallback(int layer_idx, int state_id)
             {
                 if (this.layerIdx == layer_idx && this.stateId == state_id)
                 {
-                    this.callback?.Invoke();
+                    Action cb = this.callback;
+                    this.callback = null;
+                    cb?.Invoke();
                 }
             }
         }
