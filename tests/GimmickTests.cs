@@ -196,9 +196,9 @@ public class GimmickTests
         Assert.True(rig.CursorEnabled);
         Assert.Empty(rig.Events);
 
+        // Back upright by way of a full turn: 360 degrees counts as upright.
         Grab();
-        rig.Manager.NotifyPushL();
-        Host.Step(40);
+        for (int i = 0; i < 5; i++) { rig.Manager.NotifyPushL(); Host.Step(40); }
         Drop();
         Assert.True(rig.Live<Animator>("LeftDoor").GetBool("Open"));
         Assert.True(Host.StepUntil(() => rig.Events.Count > 0, 120));

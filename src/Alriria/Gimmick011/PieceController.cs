@@ -67,7 +67,7 @@ namespace Alriria.Gimmick011
 		public bool CheckCorrectAnswer()
         {
 			//角度のチェック
-			if(Mathf.Floor(transform.eulerAngles.z) != 0)
+			if(Mathf.Round(transform.eulerAngles.z) % 360.0f != 0)
             {
 				return false;
             }
