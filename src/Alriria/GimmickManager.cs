@@ -27,6 +27,7 @@ namespace Alriria
         private GameDefine.EXTRA_MODE extraMode;
         private GameDefine.EXTRA_STILL_TYPE extraStillType;
         private Tweener vibrateTween = null;
+        private Vector3 vibrateBasePosition = Vector3.zero;
         public bool IsPlaying { get; private set; }
         /// <summary>
         /// With no active gimmick, item use is allowed, but light and cancel are not.
@@ -195,6 +196,7 @@ namespace Alriria
 
             // 既に動いているかもしれないので止めておく
             StopVibration();
+            vibrateBasePosition = activeGimmick.transform.localPosition;
             // A negative duration loops one-second shakes endlessly until StopVibration; zero or
             // more plays a single shake of that length.
             if(duration < 0)
@@ -211,7 +213,12 @@ namespace Alriria
         {
             if (vibrateTween != null)
             {
+                var shaken = vibrateTween.target as Transform;
                 vibrateTween.Kill(false);
+                if (shaken != null)
+                {
+                    shaken.localPosition = vibrateBasePosition;
+                }
                 vibrateTween = null;
                 // This resets the manager's own transform, not the shaken gimmick transform.
                 transform.localPosition = Vector3.zero;

@@ -25,7 +25,7 @@ namespace DG.Tweening
     {
         const float Eps = 1e-5f;
         public TweenCallback onComplete;
-        internal object target;
+        public object target;
         internal float duration, delay, delayLeft, elapsed, lastLocal = -1f;
         internal int loops = 1, loop;
         internal LoopType loopType;
