@@ -37,15 +37,15 @@ namespace Alriria {
 				               val => { canvasGroup.alpha = val; }, 
 				               CURSOR_ALPHA_START, 
 				               FADE_DURATION))
-			       .SetLoops(-1).Play();
+			       .SetLoops(-1).SetTarget(this).Play();
 			
 			//見栄え上の都合で裏に回す
 			transform.SetAsFirstSibling();
 		}
 
 		private void OnDestroy() {
-			// KillAll stops every DOTween tween in the game, not only this cursor's loop.
-			DOTween.KillAll(false);
+			// Kill stops only the tweens whose target is this cursor, that is its fade loop.
+			DOTween.Kill(this, false);
 		}
 
 		private void Update() {
