@@ -145,6 +145,24 @@ public class ScenarioTests
     }
 
     [Fact]
+    public void ALoopingSeOfAnEarlierRunDoesNotStopTheScenarioWhenStartedAgain()
+    {
+        Scenario.NewGame();
+        var adv = InGameScene.Adv;
+        // Command 8 plays SE 11 (SE_051); as a loop with no STOP_SE its entry outlives the run.
+        GameRun.App.gameDataModel.GetScenarioData("Scenario_001").scenario.commandList[8].intValueList[1] = -1;
+        for (int i = 0; i < 3; i++) { Scenario.Submit(); Host.Step(90); }
+        Assert.True(Host.StepUntil(() => !adv.IsScenarioPlaying, 300));
+
+        adv.PlayScenario("Scenario_001", false, null);
+        Scenario.WaitShown(InGameScene.TalkBox, Scenario.Line0);
+        Scenario.Submit();
+        Scenario.WaitShown(InGameScene.TalkBox, Scenario.Line2);
+        Assert.Contains("SE_051", Scenario.Playing("SE"));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
     public void AutoModeMovesOnAfterTheVoiceAndItsIntervalAndSubmitEndsIt()
     {
         Scenario.NewGame();

@@ -31,7 +31,7 @@ namespace Alriria
         private int                     loadFinishTargetIdx;
         /// <summary>
         /// Maps an SE id to the track of its looping play, so STOP_SE can find it. Keys are unique:
-        /// a second looping PLAY_SE of the same id before its STOP_SE makes Add throw.
+        /// a second looping PLAY_SE of the same id before its STOP_SE takes over the entry.
         /// </summary>
         private Dictionary<int,int>     playingSeTrackList;
         private ScenarioData            scenarioData = null;
@@ -183,7 +183,7 @@ namespace Alriria
                             if ( play_num < 0 )
                             {
                                 var track_id = core.Sound.PlaySe( Cymemex.Define.Sound.SE_LIST[play_se.SeId], true/*loop*/ );
-                                playingSeTrackList.Add( play_se.SeId, track_id );
+                                playingSeTrackList[play_se.SeId] = track_id;
                             }
                             else if ( !IsLoading )
                             {
