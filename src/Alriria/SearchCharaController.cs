@@ -519,7 +519,7 @@ namespace Alriria
             isHiding = true;
 
             // 拾う対象のリストから隠れる場所を選ぶ
-            hidingPlace = bodyInteractableTargetList.First();
+            hidingPlace = bodyInteractableTargetList.FirstOrDefault(x => x.GetActivateType() == (is_back ? GameDefine.ACTIVATE_TYPE.HIDE_BACK : GameDefine.ACTIVATE_TYPE.HIDE_FRONT)) ?? bodyInteractableTargetList.First();
 
             // 隠れた直後に一瞬移動するX座標
             hidePositionX = hidingPlace.GetPosition().x;
@@ -915,7 +915,10 @@ namespace Alriria
             else
             {
                 target.Focus(false);
-                searchableTarget = null;
+                if (target == searchableTarget)
+                {
+                    searchableTarget = null;
+                }
 
                 Debug.Log($"[{target.GetName()}] 調査不可能になりました");
             }
