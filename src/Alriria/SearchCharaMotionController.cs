@@ -308,9 +308,17 @@ namespace Alriria
                 layerIdx = layer_idx;
                 callback = complete_callback;
 
+                // 目の状態であれば目のステートハッシュを使う
+                if (Enum.IsDefined(typeof(Chara_Search_01_01Define.EYE_STATE), state_name))
+                {
+                    stateId = (int)Enum.Parse<Chara_Search_01_01Define.EYE_STATE>(state_name);
+                    return;
+                }
+
                 // 引数がリストになければ処理を終了
                 if (!Enum.IsDefined(typeof(Chara_Search_01_01Define.BASE_LAYER_STATE), state_name))
                 {
+                    stateId = -1;
                     return;
                 }
 
@@ -333,11 +341,13 @@ namespace Alriria
                 // 現在のステートからの終了時処理で発生番号が等しい場合 ここで終了検知を行い実行する
                 if (layerIdx == layer_idx && stateId == state_id)
                 {
-                    callback?.Invoke();
-                }
+                    var finished_callback = callback;
 
-                // 終了の判定を行ったらデータをクリアする
-                Clear();
+                    // 終了を検知したらデータをクリアする
+                    Clear();
+
+                    finished_callback?.Invoke();
+                }
             }
         }
     }
