@@ -16,6 +16,7 @@ namespace Alriria
 
         private ChatBoxController chatBoxCtrl = default;
         private CanvasGroup canvasGroup = default;
+        private Tween fadeTween = default;
 
         private void Awake()
         {
@@ -38,11 +39,13 @@ namespace Alriria
 
             // Unlike the other overlays there is no early return, so repeated calls replay the
             // fade from the start value.
+            fadeTween?.Kill();
             canvasGroup.alpha = start_alpha_value;
             var tween = DOVirtual.Float(start_alpha_value, end_alpha_value, FADE_DURATION, value =>
             {
                 canvasGroup.alpha = value;
             });
+            fadeTween = tween;
 
             if (is_on)
             {
