@@ -32,6 +32,7 @@ namespace Alriria
             transitionTween?.Kill();
 
             fadeImage.enabled = false;
+            transitionEff.effectFactor = 0.0F;
 
             IsActive = false;
         }
