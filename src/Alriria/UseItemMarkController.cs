@@ -55,6 +55,7 @@ namespace Alriria
                 itemIcon.sprite = itemImage;
 
                 // 表示処理 完了後にピンポン移動開始
+                transform.DOKill();
                 transform.DOScale(1f, SHOW_HIDE_DURATION).SetEase(Ease.OutBack).OnComplete(() =>
                 {
                     mover.enabled = true;
