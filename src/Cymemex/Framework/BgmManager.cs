@@ -17,10 +17,8 @@ namespace Cymemex.Framework
 
         public float nowVolume {
             get {
-                float now = 3;
+                float now = 100;
 
-                // now is fixed at 3, so this is Lerp(-40, defaultVolume, 0.03); with defaultVolume
-                // 0 that gives -38.8.
                 return Mathf.Lerp(-40, defaultVolume, now / 100);
             }
         }
@@ -28,7 +26,7 @@ namespace Cymemex.Framework
         private void Awake() {
             source = GetComponent<AudioSource>();
 
-            // defaultVolume is read here once, before Start overwrites the mixer value.
+            // defaultVolume is read here once, before Start sets the mixer value.
             source.outputAudioMixerGroup.audioMixer.GetFloat("BgmVolume", out defaultVolume);
         }
 

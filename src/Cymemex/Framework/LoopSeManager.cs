@@ -17,16 +17,14 @@ namespace Cymemex.Framework {
         private float defaultVolume;
         public float nowVolume {
             get { 
-                var VolumePer = 3f;
-                // With VolumePer at 3, this is 3% of the way from -40 dB to the mixer's starting
-                // value; for a default of 0 dB that gives -38.8 dB.
+                var VolumePer = 100f;
                 return Mathf.Lerp(-40, defaultVolume, VolumePer / 100);
             }
         }
 
         void Awake() {
             source = GetComponent<AudioSource>();
-            // Reads the mixer's value before Start lowers it, so nowVolume is always derived from
+            // Reads the mixer's value before Start sets it, so nowVolume is always derived from
             // the authored level and not from a level this class set itself.
             source.outputAudioMixerGroup.audioMixer.GetFloat("SeVolume", out defaultVolume);
         }

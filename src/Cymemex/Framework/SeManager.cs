@@ -18,7 +18,7 @@ namespace Cymemex.Framework {
         private float defaultVolume;
         public float nowVolume {
             get { 
-                var VolumePer = 3f;
+                var VolumePer = 100f;
                 return Mathf.Lerp(-40, defaultVolume, VolumePer / 100);
             }
         }
