@@ -46,6 +46,13 @@ public class SoundTests
         sound.PlayBgm("BGM_999");
         Host.Step(1);
         Assert.False(bgm.isPlaying);
+
+        // Once the clip is cached, the same name starts it.
+        var cache = Core.I.GetComponentInChildren<SoundManager>();
+        cache.AddAudioClipCache("BGM_999", cache.GetAudioClipCache("BGM_020"));
+        sound.PlayBgm("BGM_999");
+        Host.Step(1);
+        Assert.True(bgm.isPlaying);
     }
 
     [Fact]

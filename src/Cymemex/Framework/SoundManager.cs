@@ -198,10 +198,11 @@ namespace Cymemex.Framework
             }
             
             StopBgm(0);
-            Play(BGM_TRACK_NAME, clip_name, true, fade_time, null);
-            // nowBgm is recorded even when Play returned -1, so until StopBgm runs the same name
-            // is ignored.
-            nowBgm = clip_name;
+            // nowBgm is recorded only when Play did not return -1, so a later call with the same
+            // name can still start it.
+            if (Play(BGM_TRACK_NAME, clip_name, true, fade_time, null) >= 0) {
+                nowBgm = clip_name;
+            }
         }
 
         public void ChangeBgmVolume(float volume) {
@@ -215,9 +216,11 @@ namespace Cymemex.Framework
             }
             
             StopEnvironment(0);
-            Play(ENVIRONMENT_TRACK_NAME, clip_name, true, fade_time, null);
-            // nowEnvironment is recorded even when Play failed, so the same name is then ignored.
-            nowEnvironment = clip_name;
+            // nowEnvironment is recorded only when Play did not fail, so the same name can still
+            // start it later.
+            if (Play(ENVIRONMENT_TRACK_NAME, clip_name, true, fade_time, null) >= 0) {
+                nowEnvironment = clip_name;
+            }
         }
 
         public void ChangeEnvironmentVolume(float volume) {
