@@ -220,6 +220,8 @@ namespace Alriria {
 			if( focusTarget != null ) {
 				focusTarget.GetComponentInParent<IActivatable>()?.Focus( false );
 				tappableCursorImg.enabled = false;
+				// Going back to the cursor for the current mode makes item mode survive leaving a
+				// target.
 				itemGrabCursorImg.enabled = isUseItemMode;
 				cursorImg.enabled = !isUseItemMode;
 			}
@@ -407,13 +409,7 @@ namespace Alriria {
         public void OnTriggerExit2D( Collider2D collision ) {
 			// Exiting some other collider while one is focused changes nothing.
 			if( collision == focusTarget ) {
-				focusTarget.GetComponentInParent<IActivatable>()?.Focus( false );
-				focusTarget = null;
-				tappableCursorImg.enabled = false;
-				// Going back to the cursor for the current mode makes item mode survive leaving a
-				// target.
-				itemGrabCursorImg.enabled = isUseItemMode;
-				cursorImg.enabled = !isUseItemMode;
+				ResetClickableTargets();
                 isRecheck = true;
             }
 
