@@ -9,13 +9,12 @@ using Xunit;
 using E = Alriria.SettingElementBase.ELEMENT_TYPE;
 
 /// <summary>
-/// The "Config" scene as the editor would set it up: ConfigManager with the side menu (System and
-/// Sound buttons under a cursor) and the content controller with the system, text, sound and guide
-/// pages, each page a cursor over its setting rows. The tree is built inactive, then woken at once.
+/// The "Config" scene as the editor would set it up: ConfigManager with the side menu (System,
+/// Sound, Text and Guide buttons under a cursor) and the content controller with the system, text,
+/// sound and guide pages, each page a cursor over its setting rows. The tree is built inactive, then woken at once.
 /// </summary>
 public class ConfigScene
 {
-    public ConfigContentController Content;
     public readonly Dictionary<BaseConfigContent.CONTENT_TYPE, BaseConfigContent> Pages = new Dictionary<BaseConfigContent.CONTENT_TYPE, BaseConfigContent>();
     public readonly Dictionary<E, SettingElementBase> Elements = new Dictionary<E, SettingElementBase>();
     public Image LeftArrow, RightArrow, HalfGray;
@@ -76,7 +75,7 @@ public class ConfigScene
         layout.focusColor = "#ffffff"; layout.focusOutColor = "#989898"; layout.disableColor = "#444444";
         layout.blurDuration = 1f; layout.blurMinTransmittance = 0.2f;
         layout.layoutDataList = new List<MenuButtonData> { new MenuButtonData { focsuSize = 40, focsuOutSize = 30 } };
-        foreach (var type in new[] { ConfigMenuButton.BUTTON_TYPE.SYSTEM, ConfigMenuButton.BUTTON_TYPE.SOUND })
+        foreach (var type in new[] { ConfigMenuButton.BUTTON_TYPE.SYSTEM, ConfigMenuButton.BUTTON_TYPE.SOUND, ConfigMenuButton.BUTTON_TYPE.TEXT, ConfigMenuButton.BUTTON_TYPE.GUIDE })
         {
             var go = Node(type.ToString(), buttons);
             var button = go.AddComponent<ConfigMenuButton>();
@@ -85,7 +84,7 @@ public class ConfigScene
         }
 
         var content = Node("Content", root);
-        Content = content.AddComponent<ConfigContentController>();
+        var contentCtrl = content.AddComponent<ConfigContentController>();
         content.AddComponent<ConfigContentInputController>();
         Page<ContentSystem>(content, BaseConfigContent.CONTENT_TYPE.SYSTEM, page =>
         {
@@ -117,7 +116,7 @@ public class ConfigScene
         Set(guide, ("halfGray", HalfGray = Img(guide.gameObject, "HalfGray")), ("leftArrow", LeftArrow = Img(guide.gameObject, "Left")),
             ("rightArrow", RightArrow = Img(guide.gameObject, "Right")));
 
-        Set(manager, ("configMenuController", menuCtrl), ("configContentController", Content));
+        Set(manager, ("configMenuController", menuCtrl), ("configContentController", contentCtrl));
         root.SetActive(true);
     }
 

@@ -127,12 +127,13 @@ public class ConfigTests
         Assert.True(File.Exists(prefs));
     }
 
-    /// <summary>The menu's code opens only the system and sound pages; the text page is opened here as it would be.</summary>
     [Fact]
     public void TheTextPageSetsAutoSpeedAndSkipType()
     {
         var cfg = Open();
-        cfg.Content.Open(P.TEXT);
+        Tap(Keys.downArrowKey); Tap(Keys.downArrowKey);
+        Assert.True(cfg.Pages[P.TEXT].gameObject.activeSelf);
+        Assert.False(cfg.Pages[P.SOUND].gameObject.activeSelf);
         cfg.Enter();
         Tap(Keys.downArrowKey);
         Hold(Keys.rightArrowKey, 5);
@@ -147,13 +148,13 @@ public class ConfigTests
         Assert.Equal(AppDefine.SkipType.ONLY_ALREADY, setting.SkipType);
     }
 
-    /// <summary>As the text page, the guide page is opened here; left and right turn its pages.</summary>
+    /// <summary>The guide page is the menu's last entry; left and right turn its pages.</summary>
     [Fact]
     public void TheGuideTurnsItsPagesWithArrowsHiddenAtTheEnds()
     {
         var cfg = Open();
         var guide = cfg.Pages[P.GUIDE];
-        cfg.Content.Open(P.GUIDE);
+        for (int i = 0; i < 3; i++) Tap(Keys.downArrowKey);
         cfg.Enter(guide: true);
         var images = guide.GetComponentsInChildren<GuideElement>().Select(g => g.GetComponent<UnityEngine.UI.Image>()).ToArray();
         Assert.Equal((false, true, false), (cfg.LeftArrow.enabled, cfg.RightArrow.enabled, cfg.HalfGray.enabled));

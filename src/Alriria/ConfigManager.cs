@@ -68,6 +68,20 @@ namespace Alriria
         {
             configContentController.Open(BaseConfigContent.CONTENT_TYPE.SOUND);
         }
+        /// <summary>
+        /// テキストコンテンツを開く
+        /// </summary>
+        public void OpenTextContent()
+        {
+            configContentController.Open(BaseConfigContent.CONTENT_TYPE.TEXT);
+        }
+        /// <summary>
+        /// ガイドコンテンツを開く
+        /// </summary>
+        public void OpenGuideContent()
+        {
+            configContentController.Open(BaseConfigContent.CONTENT_TYPE.GUIDE);
+        }
 
         /// <summary>
         /// コンテンツを操作可能にする

@@ -51,7 +51,7 @@ namespace Alriria
         }
 
         /// <summary>
-        /// Only SYSTEM and SOUND switch the preview; TEXT and GUIDE leave the current page open.
+        /// Opens the page of the entry under the cursor as a preview.
         /// </summary>
         private void OpenContent()
         {
@@ -62,6 +62,12 @@ namespace Alriria
                     break;
                 case ConfigMenuButton.BUTTON_TYPE.SOUND:
                     iManagerInterface.OpenSoundContent();
+                    break;
+                case ConfigMenuButton.BUTTON_TYPE.TEXT:
+                    iManagerInterface.OpenTextContent();
+                    break;
+                case ConfigMenuButton.BUTTON_TYPE.GUIDE:
+                    iManagerInterface.OpenGuideContent();
                     break;
             }
         }

@@ -7,6 +7,8 @@ namespace Alriria
     {
         void OpenSystemContent();
         void OpenSoundContent();
+        void OpenTextContent();
+        void OpenGuideContent();
         void EnableContent();
         void ReturnToTitle();
     }
